@@ -27,9 +27,9 @@ namespace App.Imaging
             // A new buffer is allocated on every call. The swap runs on this copy, and the result
             // is then copied into the destination.
             AllocateBuffer(width);
-            source.Ⴀ.CopyTo(buffer.Ⴀ, 0);
+            source.Data.CopyTo(buffer.Data, 0);
             SwapChannels(width);
-            buffer.Ⴀ.CopyTo(destination.Ⴀ, 0);
+            buffer.Data.CopyTo(destination.Data, 0);
         }
 
         private void AllocateBuffer(uint width)

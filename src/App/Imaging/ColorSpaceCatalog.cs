@@ -13,7 +13,7 @@ namespace App.Imaging
         /// The fields are static but not readonly, so any code in the assembly can reassign one,
         /// and every later comparison against that field then sees the new key.
         /// </summary>
-        internal static ColorSpaceKey Space3Group1Code1 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 1);
+        internal static ColorSpaceKey Space3Layout1Depth1 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 1);
         internal static ColorSpaceKey Space3Layout1Depth2 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 2);
         internal static ColorSpaceKey Space3Layout1Depth4 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 4);
         internal static ColorSpaceKey Space3Layout1Depth8 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 8);

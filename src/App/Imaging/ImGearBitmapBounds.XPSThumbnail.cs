@@ -32,7 +32,7 @@ namespace App.Imaging
         {
             // The whole source array is copied from index 0 onward, so the destination must be at
             // least as long; alpha is not used.
-            rSrc.data.CopyTo(rDstBuffer.data, 0);
+            rSrc.Data.CopyTo(rDstBuffer.Data, 0);
         }
     }
 }

@@ -63,7 +63,7 @@ namespace App.Imaging
             {
                 result = StringTable.GetString(1120687521);
                 result += index.ToString();
-                result += StringDecryptor.DecryptString(1120687522);
+                result += StringTable.GetString(1120687522);
                 return result;
             }
         }

@@ -50,124 +50,124 @@ namespace App.Imaging
 
 		public static MetadataEntry[] HDPhotoRootTags = new MetadataEntry[] 
 		{ 
-			new MetadataEntry(HDPhotoFormat, 269, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),   // DocumentName
-			new MetadataEntry(HDPhotoFormat, 270, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),    // ImageDescription
-			new MetadataEntry(HDPhotoFormat, 271, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),   // Make
-			new MetadataEntry(HDPhotoFormat, 272, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),   // Model
-			new MetadataEntry(HDPhotoFormat, 285, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),   // PageName
-			new MetadataEntry(HDPhotoFormat, 297, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),   // PageNumber
-			new MetadataEntry(HDPhotoFormat, 305, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),   // Software
-			new MetadataEntry(HDPhotoFormat, 306, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)), // DateTime
-			new MetadataEntry(HDPhotoFormat, 315, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),   // Artist
-			new MetadataEntry(HDPhotoFormat, 316, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)), // HostComputer
-			new MetadataEntry(HDPhotoFormat, 33432, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)), // Copyright
-			new MetadataEntry(HDPhotoFormat, 34675, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true), // ICC profile
-			new MetadataEntry(HDPhotoImageFormat, 18249, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(HDPhotoImageFormat, 18246, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),    // Rating
-			new MetadataEntry(HDPhotoImageFormat, 48258, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48129, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48130, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48131, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48132, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48256, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48257, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48258, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48259, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48320, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48321, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48322, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48323, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48324, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 48325, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), true),
-			new MetadataEntry(HDPhotoImageFormat, 51, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687532), StringTable.GetString(1120687526)),
-			new MetadataEntry(HDPhotoFormat, 33723, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687521)), // IPTC
-			new MetadataEntry(HDPhotoFormat, 34377, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687529)), // PhotoShop
-			new MetadataEntry(HDPhotoFormat, 34665, StringDecryptor.DecryptString(1120687533), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687535)), // EXIF(Root)
-			new MetadataEntry(HDPhotoFormat, 34853, StringTable.GetString(1120687527), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687528)) // GPS(..)
+			new MetadataEntry(HDPhotoFormat, 269, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),   // DocumentName
+			new MetadataEntry(HDPhotoFormat, 270, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),    // ImageDescription
+			new MetadataEntry(HDPhotoFormat, 271, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),   // Make
+			new MetadataEntry(HDPhotoFormat, 272, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),   // Model
+			new MetadataEntry(HDPhotoFormat, 285, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),   // PageName
+			new MetadataEntry(HDPhotoFormat, 297, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),   // PageNumber
+			new MetadataEntry(HDPhotoFormat, 305, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),   // Software
+			new MetadataEntry(HDPhotoFormat, 306, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)), // DateTime
+			new MetadataEntry(HDPhotoFormat, 315, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),   // Artist
+			new MetadataEntry(HDPhotoFormat, 316, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523)), // HostComputer
+			new MetadataEntry(HDPhotoFormat, 33432, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)), // Copyright
+			new MetadataEntry(HDPhotoFormat, 34675, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true), // ICC profile
+			new MetadataEntry(HDPhotoImageFormat, 18249, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(HDPhotoImageFormat, 18246, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),    // Rating
+			new MetadataEntry(HDPhotoImageFormat, 48258, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48129, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48130, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48131, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48132, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48256, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48257, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48258, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48259, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48320, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48321, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48322, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48323, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48324, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 48325, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687523), true),
+			new MetadataEntry(HDPhotoImageFormat, 51, StringTable.GetString(1120687527), StringTable.GetString(1120687532), StringTable.GetString(1120687526)),
+			new MetadataEntry(HDPhotoFormat, 33723, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687521)), // IPTC
+			new MetadataEntry(HDPhotoFormat, 34377, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687529)), // PhotoShop
+			new MetadataEntry(HDPhotoFormat, 34665, StringTable.GetString(1120687533), StringTable.GetString(1120687520), StringTable.GetString(1120687535)), // EXIF(Root)
+			new MetadataEntry(HDPhotoFormat, 34853, StringTable.GetString(1120687527), StringTable.GetString(1120687523), StringTable.GetString(1120687528)) // GPS(..)
 		};
 
 		/// <summary>
 		/// All entries are under ExifFormat, in ascending ID order with gaps. Up to 36867 they
-		/// alternate between a layout opening with StringDecryptor id 1120687535 and one opening
+		/// alternate between a layout opening with StringTable id 1120687535 and one opening
 		/// with StringTable id 1120687531. From 36868 on, every entry uses the first layout. Only
 		/// the 40965 entry ends with label id 1120687536, an id that ExifInteropTags also opens
 		/// with, so that entry ties the two tables by label id.
 		/// </summary>
 		public static MetadataEntry[] ExifTags = new MetadataEntry[]
 		{
-			new MetadataEntry(ExifFormat, 33434, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 33437, StringTable.GetString(1120687531), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifFormat, 34850, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 34852, StringTable.GetString(1120687531), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifFormat, 34855, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 34856, StringTable.GetString(1120687531), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifFormat, 36864, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 36867, StringTable.GetString(1120687531), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifFormat, 36868, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37121, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37122, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37377, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37378, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37379, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37380, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37381, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37382, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37383, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37384, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37385, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37386, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37396, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37500, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37510, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37520, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37521, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 37522, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 40960, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 40961, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 40962, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 40963, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 40964, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 40965, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687536)),
-			new MetadataEntry(ExifFormat, 41483, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41484, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41486, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41487, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41488, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41492, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41493, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41495, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41728, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41729, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41730, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41985, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41986, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41987, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41988, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41989, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41990, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41991, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41992, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41993, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41994, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41995, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 41996, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 42016, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifFormat, 59935, StringDecryptor.DecryptString(1120687535), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523))
+			new MetadataEntry(ExifFormat, 33434, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 33437, StringTable.GetString(1120687531), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifFormat, 34850, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 34852, StringTable.GetString(1120687531), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifFormat, 34855, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 34856, StringTable.GetString(1120687531), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifFormat, 36864, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 36867, StringTable.GetString(1120687531), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifFormat, 36868, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37121, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37122, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37377, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37378, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37379, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37380, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37381, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37382, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37383, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37384, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37385, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37386, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37396, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37500, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37510, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37520, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37521, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 37522, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 40960, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 40961, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 40962, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 40963, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 40964, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 40965, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687536)),
+			new MetadataEntry(ExifFormat, 41483, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41484, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41486, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41487, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41488, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41492, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41493, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41495, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41728, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41729, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41730, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41985, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41986, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41987, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41988, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41989, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41990, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41991, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41992, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41993, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41994, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41995, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 41996, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 42016, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifFormat, 59935, StringTable.GetString(1120687535), StringTable.GetString(1120687520), StringTable.GetString(1120687523))
 		};
 
 		/// <summary>
 		/// There are five entries under ExifInteropFormat in ascending ID order. They alternate a
-		/// layout opening with StringDecryptor id 1120687536 and one opening with StringTable id
+		/// layout opening with StringTable id 1120687536 and one opening with StringTable id
 		/// 1120687518. IDs 1 and 2 also occur in ExifGPSTags under another format, so an ID alone
 		/// does not identify an entry.
 		/// </summary>
 		public static MetadataEntry[] ExifInteropTags = new MetadataEntry[]
 		{
-			new MetadataEntry(ExifInteropFormat, 1, StringDecryptor.DecryptString(1120687536), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifInteropFormat, 2, StringTable.GetString(1120687518), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifInteropFormat, 4096, StringDecryptor.DecryptString(1120687536), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifInteropFormat, 4097, StringTable.GetString(1120687518), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifInteropFormat, 4098, StringDecryptor.DecryptString(1120687536), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523))
+			new MetadataEntry(ExifInteropFormat, 1, StringTable.GetString(1120687536), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifInteropFormat, 2, StringTable.GetString(1120687518), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifInteropFormat, 4096, StringTable.GetString(1120687536), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifInteropFormat, 4097, StringTable.GetString(1120687518), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifInteropFormat, 4098, StringTable.GetString(1120687536), StringTable.GetString(1120687520), StringTable.GetString(1120687523))
 
 		};
 
@@ -175,41 +175,41 @@ namespace App.Imaging
 		/// There is one entry for every ID from 0 to 30, 31 in all with no gaps, so index i holds
 		/// ID i only while no entry is removed, skipped or reordered. Even IDs use the layout
 		/// opening with StringTable id 1120687528, the id the GPS entry in HDPhotoRootTags ends
-		/// with. Odd IDs use the layout opening with StringDecryptor id 1120687584.
+		/// with. Odd IDs use the layout opening with StringTable id 1120687584.
 		/// </summary>
 		public static MetadataEntry[] ExifGPSTags = new MetadataEntry[]
 		{
-			new MetadataEntry(ExifGpsFormat, 0, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 1, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 2, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 3, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 4, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 5, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 6, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 7, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 8, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 9, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 10, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 11, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 12, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 13, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 14, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 15, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 16, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 17, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 18, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 19, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 20, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 21, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 22, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 23, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 24, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 25, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 26, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 27, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 28, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520)),
-			new MetadataEntry(ExifGpsFormat, 29, StringDecryptor.DecryptString(1120687584), StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(ExifGpsFormat, 30, StringTable.GetString(1120687528), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520))
+			new MetadataEntry(ExifGpsFormat, 0, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 1, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 2, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 3, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 4, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 5, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 6, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 7, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 8, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 9, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 10, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 11, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 12, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 13, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 14, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 15, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 16, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 17, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 18, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 19, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 20, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 21, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 22, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 23, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 24, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 25, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 26, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 27, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 28, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520)),
+			new MetadataEntry(ExifGpsFormat, 29, StringTable.GetString(1120687584), StringTable.GetString(1120687520), StringTable.GetString(1120687523)),
+			new MetadataEntry(ExifGpsFormat, 30, StringTable.GetString(1120687528), StringTable.GetString(1120687523), StringTable.GetString(1120687520))
 		};
 
 		/// <summary>
@@ -218,88 +218,88 @@ namespace App.Imaging
 		/// across formats: 0, 5, 20 and 22 under both envelope and application, and 10 under
 		/// application, pre-object, object and post-object. A lookup has to pair format with ID.
 		/// Two layouts appear, one opening with StringTable id 1120687523 and one opening with
-		/// StringDecryptor id 1120687521. The second uses the id the IPTC entry in HDPhotoRootTags
+		/// StringTable id 1120687521. The second uses the id the IPTC entry in HDPhotoRootTags
 		/// ends with.
 		/// </summary>
 		public static MetadataEntry[] IPTCTags = new MetadataEntry[]
 		{
-			new MetadataEntry(IimEnvelopeFormat, 0, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687585), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimEnvelopeFormat, 5, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687584), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimEnvelopeFormat, 20, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687587), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimEnvelopeFormat, 22, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687587), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimEnvelopeFormat, 30, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687586), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimEnvelopeFormat, 40, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687586), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimEnvelopeFormat, 50, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687589), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimEnvelopeFormat, 60, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687589), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimEnvelopeFormat, 70, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687588), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimEnvelopeFormat, 80, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687591), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimEnvelopeFormat, 90, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687590), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimEnvelopeFormat, 100, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687593), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimEnvelopeFormat, 120, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687592), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimEnvelopeFormat, 122, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687595), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 0, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687588), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimApplicationFormat, 3, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687594), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 4, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687591), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimApplicationFormat, 5, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687597), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 7, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687590), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimApplicationFormat, 8, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687596), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 10, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687599), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 12, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687598), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 15, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687601), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 20, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687600), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 22, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687603), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 25, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687602), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 26, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687605), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 27, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687604), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 30, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687607), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 35, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687606), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 37, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687609), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 38, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687608), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 40, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687611), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 42, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687610), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 45, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687613), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 47, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687612), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 50, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687615), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 55, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687614), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 60, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687553), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 62, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687552), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 63, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687555), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 65, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687554), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 70, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687557), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 75, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687556), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 80, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687559), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 85, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687558), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 90, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687561), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 92, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687560), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 95, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687563), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 100, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687562), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 101, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687565), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 103, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687564), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 105, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687567), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 110, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687566), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 115, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687569), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 116, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687568), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 118, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687571), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 120, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687570), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 122, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687573), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 125, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687572), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 130, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687593), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimApplicationFormat, 131, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687575), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 135, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687592), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimApplicationFormat, 150, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687574), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 151, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687595), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimApplicationFormat, 152, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687577), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 153, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687594), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimApplicationFormat, 154, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687576), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 200, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687597), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimApplicationFormat, 201, StringTable.GetString(1120687523), StringDecryptor.DecryptString(1120687579), StringTable.GetString(1120687520)),
-			new MetadataEntry(IimApplicationFormat, 202, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687596), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimPreObjectFormat, 10, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687599), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimPreObjectFormat, 20, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687598), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimPreObjectFormat, 90, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687601), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimPreObjectFormat, 95, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687600), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimObjectFormat, 10, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687603), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(IimPostObjectFormat, 10, StringDecryptor.DecryptString(1120687521), StringTable.GetString(1120687602), StringDecryptor.DecryptString(1120687523))
+			new MetadataEntry(IimEnvelopeFormat, 0, StringTable.GetString(1120687521), StringTable.GetString(1120687585), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimEnvelopeFormat, 5, StringTable.GetString(1120687521), StringTable.GetString(1120687584), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimEnvelopeFormat, 20, StringTable.GetString(1120687523), StringTable.GetString(1120687587), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimEnvelopeFormat, 22, StringTable.GetString(1120687521), StringTable.GetString(1120687587), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimEnvelopeFormat, 30, StringTable.GetString(1120687523), StringTable.GetString(1120687586), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimEnvelopeFormat, 40, StringTable.GetString(1120687521), StringTable.GetString(1120687586), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimEnvelopeFormat, 50, StringTable.GetString(1120687523), StringTable.GetString(1120687589), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimEnvelopeFormat, 60, StringTable.GetString(1120687521), StringTable.GetString(1120687589), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimEnvelopeFormat, 70, StringTable.GetString(1120687523), StringTable.GetString(1120687588), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimEnvelopeFormat, 80, StringTable.GetString(1120687523), StringTable.GetString(1120687591), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimEnvelopeFormat, 90, StringTable.GetString(1120687523), StringTable.GetString(1120687590), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimEnvelopeFormat, 100, StringTable.GetString(1120687523), StringTable.GetString(1120687593), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimEnvelopeFormat, 120, StringTable.GetString(1120687523), StringTable.GetString(1120687592), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimEnvelopeFormat, 122, StringTable.GetString(1120687523), StringTable.GetString(1120687595), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 0, StringTable.GetString(1120687521), StringTable.GetString(1120687588), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimApplicationFormat, 3, StringTable.GetString(1120687523), StringTable.GetString(1120687594), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 4, StringTable.GetString(1120687521), StringTable.GetString(1120687591), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimApplicationFormat, 5, StringTable.GetString(1120687523), StringTable.GetString(1120687597), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 7, StringTable.GetString(1120687521), StringTable.GetString(1120687590), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimApplicationFormat, 8, StringTable.GetString(1120687523), StringTable.GetString(1120687596), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 10, StringTable.GetString(1120687523), StringTable.GetString(1120687599), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 12, StringTable.GetString(1120687523), StringTable.GetString(1120687598), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 15, StringTable.GetString(1120687523), StringTable.GetString(1120687601), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 20, StringTable.GetString(1120687523), StringTable.GetString(1120687600), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 22, StringTable.GetString(1120687523), StringTable.GetString(1120687603), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 25, StringTable.GetString(1120687523), StringTable.GetString(1120687602), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 26, StringTable.GetString(1120687523), StringTable.GetString(1120687605), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 27, StringTable.GetString(1120687523), StringTable.GetString(1120687604), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 30, StringTable.GetString(1120687523), StringTable.GetString(1120687607), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 35, StringTable.GetString(1120687523), StringTable.GetString(1120687606), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 37, StringTable.GetString(1120687523), StringTable.GetString(1120687609), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 38, StringTable.GetString(1120687523), StringTable.GetString(1120687608), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 40, StringTable.GetString(1120687523), StringTable.GetString(1120687611), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 42, StringTable.GetString(1120687523), StringTable.GetString(1120687610), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 45, StringTable.GetString(1120687523), StringTable.GetString(1120687613), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 47, StringTable.GetString(1120687523), StringTable.GetString(1120687612), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 50, StringTable.GetString(1120687523), StringTable.GetString(1120687615), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 55, StringTable.GetString(1120687523), StringTable.GetString(1120687614), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 60, StringTable.GetString(1120687523), StringTable.GetString(1120687553), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 62, StringTable.GetString(1120687523), StringTable.GetString(1120687552), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 63, StringTable.GetString(1120687523), StringTable.GetString(1120687555), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 65, StringTable.GetString(1120687523), StringTable.GetString(1120687554), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 70, StringTable.GetString(1120687523), StringTable.GetString(1120687557), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 75, StringTable.GetString(1120687523), StringTable.GetString(1120687556), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 80, StringTable.GetString(1120687523), StringTable.GetString(1120687559), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 85, StringTable.GetString(1120687523), StringTable.GetString(1120687558), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 90, StringTable.GetString(1120687523), StringTable.GetString(1120687561), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 92, StringTable.GetString(1120687523), StringTable.GetString(1120687560), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 95, StringTable.GetString(1120687523), StringTable.GetString(1120687563), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 100, StringTable.GetString(1120687523), StringTable.GetString(1120687562), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 101, StringTable.GetString(1120687523), StringTable.GetString(1120687565), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 103, StringTable.GetString(1120687523), StringTable.GetString(1120687564), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 105, StringTable.GetString(1120687523), StringTable.GetString(1120687567), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 110, StringTable.GetString(1120687523), StringTable.GetString(1120687566), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 115, StringTable.GetString(1120687523), StringTable.GetString(1120687569), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 116, StringTable.GetString(1120687523), StringTable.GetString(1120687568), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 118, StringTable.GetString(1120687523), StringTable.GetString(1120687571), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 120, StringTable.GetString(1120687523), StringTable.GetString(1120687570), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 122, StringTable.GetString(1120687523), StringTable.GetString(1120687573), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 125, StringTable.GetString(1120687523), StringTable.GetString(1120687572), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 130, StringTable.GetString(1120687521), StringTable.GetString(1120687593), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimApplicationFormat, 131, StringTable.GetString(1120687523), StringTable.GetString(1120687575), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 135, StringTable.GetString(1120687521), StringTable.GetString(1120687592), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimApplicationFormat, 150, StringTable.GetString(1120687523), StringTable.GetString(1120687574), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 151, StringTable.GetString(1120687521), StringTable.GetString(1120687595), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimApplicationFormat, 152, StringTable.GetString(1120687523), StringTable.GetString(1120687577), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 153, StringTable.GetString(1120687521), StringTable.GetString(1120687594), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimApplicationFormat, 154, StringTable.GetString(1120687523), StringTable.GetString(1120687576), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 200, StringTable.GetString(1120687521), StringTable.GetString(1120687597), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimApplicationFormat, 201, StringTable.GetString(1120687523), StringTable.GetString(1120687579), StringTable.GetString(1120687520)),
+			new MetadataEntry(IimApplicationFormat, 202, StringTable.GetString(1120687521), StringTable.GetString(1120687596), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimPreObjectFormat, 10, StringTable.GetString(1120687521), StringTable.GetString(1120687599), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimPreObjectFormat, 20, StringTable.GetString(1120687521), StringTable.GetString(1120687598), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimPreObjectFormat, 90, StringTable.GetString(1120687521), StringTable.GetString(1120687601), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimPreObjectFormat, 95, StringTable.GetString(1120687521), StringTable.GetString(1120687600), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimObjectFormat, 10, StringTable.GetString(1120687521), StringTable.GetString(1120687603), StringTable.GetString(1120687523)),
+			new MetadataEntry(IimPostObjectFormat, 10, StringTable.GetString(1120687521), StringTable.GetString(1120687602), StringTable.GetString(1120687523))
 		};
 
 		/// <summary>
@@ -312,9 +312,9 @@ namespace App.Imaging
 		/// </summary>
 		public static MetadataEntry[] PhotoshopTags = new MetadataEntry[]
 		{
-			new MetadataEntry(PhotoshopFormat, 1028, StringTable.GetString(1120687529), StringDecryptor.DecryptString(1120687578), StringTable.GetString(1120687605)),
-			new MetadataEntry(PhotoshopFormat, 1028, StringTable.GetString(1120687605), StringDecryptor.DecryptString(1120687581), StringTable.GetString(1120687523)),
-			new MetadataEntry(HDPhotoImageFormat, 53, StringTable.GetString(1120687605), StringDecryptor.DecryptString(1120687580), StringTable.GetString(1120687520))
+			new MetadataEntry(PhotoshopFormat, 1028, StringTable.GetString(1120687529), StringTable.GetString(1120687578), StringTable.GetString(1120687605)),
+			new MetadataEntry(PhotoshopFormat, 1028, StringTable.GetString(1120687605), StringTable.GetString(1120687581), StringTable.GetString(1120687523)),
+			new MetadataEntry(HDPhotoImageFormat, 53, StringTable.GetString(1120687605), StringTable.GetString(1120687580), StringTable.GetString(1120687520))
 		};
 
 		/// <summary>
@@ -326,28 +326,28 @@ namespace App.Imaging
 
 		/// <summary>
 		/// Sixteen entries cover IDs 64 through 79, contiguous and ascending, so index i has ID 64
-		/// + i; for example, index 9 is ID 73. Twelve entries open and close with StringDecryptor
+		/// + i; for example, index 9 is ID 73. Twelve entries open and close with StringTable
 		/// id 1120687523 and vary only in the middle label. IDs 73, 75, 77 and 79 instead open and
-		/// close with StringTable id 1120687520 and take their middle label from StringDecryptor.
+		/// close with StringTable id 1120687520 and take their middle label from StringTable.
 		/// </summary>
 		public static MetadataEntry[] XPSTags = new MetadataEntry[]
 		{
-			new MetadataEntry(XpsFormat, 64, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687604), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 65, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687607), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 66, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687606), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 67, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687609), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 68, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687608), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 69, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687611), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 70, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687610), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 71, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687613), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 72, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687612), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 73, StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687583), StringTable.GetString(1120687520)),
-			new MetadataEntry(XpsFormat, 74, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687615), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 75, StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687582), StringTable.GetString(1120687520)),
-			new MetadataEntry(XpsFormat, 76, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687614), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 77, StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687393), StringTable.GetString(1120687520)),
-			new MetadataEntry(XpsFormat, 78, StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687491), StringDecryptor.DecryptString(1120687523)),
-			new MetadataEntry(XpsFormat, 79, StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687392), StringTable.GetString(1120687520))
+			new MetadataEntry(XpsFormat, 64, StringTable.GetString(1120687523), StringTable.GetString(1120687604), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 65, StringTable.GetString(1120687523), StringTable.GetString(1120687607), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 66, StringTable.GetString(1120687523), StringTable.GetString(1120687606), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 67, StringTable.GetString(1120687523), StringTable.GetString(1120687609), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 68, StringTable.GetString(1120687523), StringTable.GetString(1120687608), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 69, StringTable.GetString(1120687523), StringTable.GetString(1120687611), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 70, StringTable.GetString(1120687523), StringTable.GetString(1120687610), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 71, StringTable.GetString(1120687523), StringTable.GetString(1120687613), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 72, StringTable.GetString(1120687523), StringTable.GetString(1120687612), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 73, StringTable.GetString(1120687520), StringTable.GetString(1120687583), StringTable.GetString(1120687520)),
+			new MetadataEntry(XpsFormat, 74, StringTable.GetString(1120687523), StringTable.GetString(1120687615), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 75, StringTable.GetString(1120687520), StringTable.GetString(1120687582), StringTable.GetString(1120687520)),
+			new MetadataEntry(XpsFormat, 76, StringTable.GetString(1120687523), StringTable.GetString(1120687614), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 77, StringTable.GetString(1120687520), StringTable.GetString(1120687393), StringTable.GetString(1120687520)),
+			new MetadataEntry(XpsFormat, 78, StringTable.GetString(1120687523), StringTable.GetString(1120687491), StringTable.GetString(1120687523)),
+			new MetadataEntry(XpsFormat, 79, StringTable.GetString(1120687520), StringTable.GetString(1120687392), StringTable.GetString(1120687520))
 		};
 	}
 }

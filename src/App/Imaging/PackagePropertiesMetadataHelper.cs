@@ -25,10 +25,10 @@ namespace App.Imaging
             {
 
                 // Only XPS-format entries are read; other formats in the entry list are skipped.
-                if(pp.Format == ImGearMetadataFormats.XPS)
+                if(pp.Format() == ImGearMetadataFormats.XPS)
                 {
                     object valueProperty = null;
-                    PropertyInfo pi = typePackageProperties.GetProperty(pp.Key);
+                    PropertyInfo pi = typePackageProperties.GetProperty(pp.Key());
                     if(pi != null) 
                     {
                         valueProperty = pi.GetValue(packageProperties, null);
@@ -43,7 +43,7 @@ namespace App.Imaging
 
                     ImGearNativeDataTypes typeP = ImGearBitmapMetadataHelper.GetNativeType(valueProperty);
 
-                    metadataTree.Children.Add(new ImGearMetadataLeaf(pp.Format, pp.Index, valueProperty, typeP, pp.IsHidden));
+                    metadataTree.Children.Add(new ImGearMetadataLeaf(pp.Format(), pp.Index(), valueProperty, typeP, pp.IsHidden()));
                 }
             }
         } 
@@ -70,7 +70,7 @@ namespace App.Imaging
                         // stays unset rather than becoming "".
                         if(!((valueProperty is string) && ((string)valueProperty == "")))
                         {
-                            PropertyInfo pi = typePackageProperties.GetProperty(pp.Key);
+                            PropertyInfo pi = typePackageProperties.GetProperty(pp.Key());
                             if(pi != null) 
                             {
                                 // The leaf data must match the property's type, since SetValue

@@ -78,7 +78,7 @@ namespace App.Imaging
 					return this.compatibilityMap[num].TargetFormat;
 				}
 			}
-			ImGearException.ThrowError(ConversionErrorCode, string.Format(StringDecryptor.DecryptString(1120687534), new object[0]));
+			ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687534), new object[0]));
 			// This line is reached only if ThrowError returns; it is there to satisfy the
 			// compiler's return-path check.
 			return PixelFormats.Default;
@@ -132,7 +132,7 @@ namespace App.Imaging
 			ColorSpaceKey descriptor = this.FindDescriptor(format);
 			if (descriptor == null)
 			{
-				ImGearException.ThrowError(ConversionErrorCode, string.Format(StringDecryptor.DecryptString(1120687537), new object[0]));
+				ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687537), new object[0]));
 			}
 			return descriptor;
 		}

@@ -50,9 +50,9 @@ namespace App.Imaging
         private void InitializeFormatInfo()
         {
             m_ID = ImageGear.Formats.ImGearFormats.XPS;
-            m_Name = Conversion.StringDecryptor.DecryptString(1120687528);
+            m_Name = Conversion.StringTable.GetString(1120687528);
             m_FullName = Conversion.StringTable.GetString(1120687524);
-            m_DefaultExtension = Conversion.StringDecryptor.DecryptString(1120687531);
+            m_DefaultExtension = Conversion.StringTable.GetString(1120687531);
         }
 
         public override bool DetectFormat(Storage.ImageStream stream)
@@ -269,9 +269,7 @@ namespace App.Imaging
                 XpsFormat.XpsSaveParameters result = new XpsFormat.XpsSaveParameters();
 
                 result.ResolutionX = (int)parameters.GetByName(Conversion.StringTable.GetString(1120687522)).Value;
-                // ResolutionY is looked up under a name fetched differently from the one stored at
-                // construction; both must resolve to the same entry or GetByName finds nothing.
-                result.ResolutionY = (int)parameters.GetByName(Conversion.StringDecryptor.DecryptString(1120687529)).Value;
+                result.ResolutionY = (int)parameters.GetByName(Conversion.StringTable.GetString(1120687525)).Value;
                 return result;
             }
         }

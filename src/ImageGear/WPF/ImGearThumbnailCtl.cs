@@ -12,7 +12,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using ImageGear.Core;
-using ImageGear.Drawing;
 using ImageGear.WPF.BitmapSourceConversion;
 using System.ComponentModel;
 using ImageGear.Windows.Forms;
@@ -1093,9 +1092,9 @@ namespace ImageGear.WPF
             if (this.DragDropOptions == ImGearDragDropOptions.Both ||
                 this.DragDropOptions == ImGearDragDropOptions.Drag)
             {
-                _thumbnailDragDrop.Reset();
+                _thumbnailDragDrop.BeginDrag();
             }
-            _thumbnailDragDrop.Reset();
+            _thumbnailDragDrop.BeginDrag();
         }
         private void ImGearThumbnailCtl_MouseDown(object sender, MouseButtonEventArgs e)
         {
@@ -1168,7 +1167,7 @@ namespace ImageGear.WPF
                 return;
             }
 
-            if (_thumbnailDragDrop.IsDragSource())
+            if (_thumbnailDragDrop.IsDragging())
             {
                 e.Handled = true;
                 return;
@@ -1300,7 +1299,7 @@ namespace ImageGear.WPF
             if (this.DragDropOptions != ImGearDragDropOptions.None &&
                 this.DragDropOptions != ImGearDragDropOptions.Drop)
             {
-                _thumbnailDragDrop.EvaluateMouseMove(this, _imageDataItems, e);
+                _thumbnailDragDrop.HandleMouseMove(this, _imageDataItems, e);
             }
             this.HideMagnification();
         }

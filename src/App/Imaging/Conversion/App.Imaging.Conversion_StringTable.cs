@@ -5,7 +5,7 @@ namespace App.Imaging.Conversion
         /// <summary>
         /// Cache of decoded strings, filled by <see cref="GetString(int)"/> on first use.
         /// </summary>
-        static private readonly string[] cache = new string[96];
+        static private readonly string[] cache = new string[130];
         
         /// <summary>
         /// Key symbols used by <see cref="GetString(int)"/> to decode the strings.
@@ -121,6 +121,40 @@ namespace App.Imaging.Conversion
                 case 93: blob = ""; break;
                 case 94: blob = ""; break;
                 case 95: blob = ""; break;
+                case 96: blob = ""; break;
+                case 97: blob = ""; break;
+                case 98: blob = ""; break;
+                case 99: blob = ""; break;
+                case 100: blob = ""; break;
+                case 101: blob = ""; break;
+                case 102: blob = ""; break;
+                case 103: blob = ""; break;
+                case 104: blob = ""; break;
+                case 105: blob = ""; break;
+                case 106: blob = ""; break;
+                case 107: blob = ""; break;
+                case 108: blob = ""; break;
+                case 109: blob = ""; break;
+                case 110: blob = ""; break;
+                case 111: blob = ""; break;
+                case 112: blob = ""; break;
+                case 113: blob = ""; break;
+                case 114: blob = ""; break;
+                case 115: blob = ""; break;
+                case 116: blob = ""; break;
+                case 117: blob = ""; break;
+                case 118: blob = ""; break;
+                case 119: blob = ""; break;
+                case 120: blob = ""; break;
+                case 121: blob = ""; break;
+                case 122: blob = ""; break;
+                case 123: blob = ""; break;
+                case 124: blob = ""; break;
+                case 125: blob = ""; break;
+                case 126: blob = ""; break;
+                case 127: blob = ""; break;
+                case 128: blob = ""; break;
+                case 129: blob = ""; break;
                 default: blob = null; break;
             }
             char[] enc;

@@ -25,9 +25,9 @@ namespace App.Imaging.Conversion
         public override void ConvertPixels(ImGearPixelArray source, ImGearPixelArray destination, uint width)
         {
             AllocateBuffers(width);
-            source.Ⴀ.CopyTo(sourceBuffer.Ⴀ, 0);
+            source.Data.CopyTo(sourceBuffer.Data, 0);
             UnpackPixels(width);
-            destinationBuffer.Ⴀ.CopyTo(destination.Ⴀ, 0);
+            destinationBuffer.Data.CopyTo(destination.Data, 0);
         }
 
         private void AllocateBuffers(uint width)

@@ -14,7 +14,6 @@ using App.Formats.Wpf;
 using App.Formats.Saving;
 using App.Formats.SavingHelpers;
 using App.Binary;
-using App.Streams;
 
 namespace App.Imaging.Conversion
 {
@@ -48,30 +47,30 @@ namespace App.Imaging.Conversion
 		private void InitializeInfo()
 		{
 			m_ID = (ImGearFormats)50;
-			m_Name = StringDecryptor.DecryptString(1120687539);
+			m_Name = StringTable.GetString(1120687539);
 			m_FullName = StringTable.GetString(1120687535);
-			m_DefaultExtension = StringDecryptor.DecryptString(1120687538);
+			m_DefaultExtension = StringTable.GetString(1120687538);
 		}
 
 		private void InitializeParameters()
 		{
 			WmpBitmapEncoder optionsCreator = new WmpBitmapEncoder();
 
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687541), optionsCreator.Lossless));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687540), optionsCreator.ImageQualityLevel));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687543), optionsCreator.UseCodecOptions));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687542), optionsCreator.QualityLevel));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687545), optionsCreator.OverlapLevel));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687544), optionsCreator.SubsamplingLevel));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687547), optionsCreator.HorizontalTileSlices));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687546), optionsCreator.VerticalTileSlices));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687549), optionsCreator.FrequencyOrder));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687548), optionsCreator.InterleavedAlpha));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687551), optionsCreator.AlphaQualityLevel));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687550), optionsCreator.CompressedDomainTranscode));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687489), optionsCreator.ImageDataDiscardLevel));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687488), optionsCreator.AlphaDataDiscardLevel));
-			m_Parameters.Add(new ImGearControlParameter(StringDecryptor.DecryptString(1120687491), optionsCreator.IgnoreOverlap));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687541), optionsCreator.Lossless));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687540), optionsCreator.ImageQualityLevel));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687543), optionsCreator.UseCodecOptions));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687542), optionsCreator.QualityLevel));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687545), optionsCreator.OverlapLevel));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687544), optionsCreator.SubsamplingLevel));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687547), optionsCreator.HorizontalTileSlices));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687546), optionsCreator.VerticalTileSlices));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687549), optionsCreator.FrequencyOrder));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687548), optionsCreator.InterleavedAlpha));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687551), optionsCreator.AlphaQualityLevel));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687550), optionsCreator.CompressedDomainTranscode));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687489), optionsCreator.ImageDataDiscardLevel));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687488), optionsCreator.AlphaDataDiscardLevel));
+			m_Parameters.Add(new ImGearControlParameter(StringTable.GetString(1120687491), optionsCreator.IgnoreOverlap));
 		}
 
 		#endregion
@@ -277,7 +276,7 @@ namespace App.Imaging.Conversion
 			// PrepareSaving may return null. In that case the save stops with error 21 before
 			// anything is written to the stream.
 			if (savingInfo == null)
-				ImGearException.ThrowError((ImGearErrorCodes)21, StringDecryptor.DecryptString(1120687490), 50, (int)compression);
+				ImGearException.ThrowError((ImGearErrorCodes)21, StringTable.GetString(1120687490), 50, (int)compression);
 
 			WmpOptions options = (WmpOptions)formatOptions;
 
@@ -384,16 +383,16 @@ namespace App.Imaging.Conversion
 			System.IO.Packaging.Package pkg = System.IO.Packaging.Package.Open(memoryStream,
 		System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
 
-			System.Uri uriPackage = new Uri(StringDecryptor.DecryptString(1120687493));
+			System.Uri uriPackage = new Uri(StringTable.GetString(1120687493));
 
 			// AddPackage throws if this URI is already registered, so the package must be removed
 			// before another call registers it again.
 			System.IO.Packaging.PackageStore.AddPackage(uriPackage, pkg);
 
-			Uri uriPartURI = new Uri(StringDecryptor.DecryptString(1120687492), UriKind.Relative);
+			Uri uriPartURI = new Uri(StringTable.GetString(1120687492), UriKind.Relative);
 
 			System.IO.Packaging.PackagePart part =
-		  pkg.CreatePart(uriPartURI, StringDecryptor.DecryptString(1120687495));
+		  pkg.CreatePart(uriPartURI, StringTable.GetString(1120687495));
 
 			// The profile bytes have to be written before the ColorContext is constructed from the
 			// part URI, because the context reads the profile when it is created.
@@ -412,9 +411,9 @@ namespace App.Imaging.Conversion
 				// Any failure while building metadata is swallowed and null is returned, so a page
 				// that cannot carry metadata is still saved. This includes a page whose Metadata
 				// is null.
-				BitmapMetadata hdMetadata = new BitmapMetadata(StringDecryptor.DecryptString(1120687494));
-				hdMetadata.SetQuery(StringDecryptor.DecryptString(1120687497), (UInt32)4096);
-				CreateMetadataHelper().Write(hdMetadata, StringDecryptor.DecryptString(1120687496), StringTable.GetString(1120687527), (ImGearMetadataTree)page.Metadata.Child);
+				BitmapMetadata hdMetadata = new BitmapMetadata(StringTable.GetString(1120687494));
+				hdMetadata.SetQuery(StringTable.GetString(1120687497), (UInt32)4096);
+				CreateMetadataHelper().Write(hdMetadata, StringTable.GetString(1120687496), StringTable.GetString(1120687527), (ImGearMetadataTree)page.Metadata.Child);
 				return hdMetadata;
 			}
 			catch (Exception)
@@ -464,7 +463,7 @@ namespace App.Imaging.Conversion
 				// the reverse direction, the order of the entries may decide which one is chosen.
 				correspondenceMap = new DescriptorEntry[]
 				{
-					new DescriptorEntry (System.Windows.Media.PixelFormats.BlackWhite, ColorSpaceCatalog.Bitonal),
+					new DescriptorEntry (System.Windows.Media.PixelFormats.BlackWhite, ColorSpaceCatalog.Space3Layout1Depth1),
 					new DescriptorEntry (System.Windows.Media.PixelFormats.BlackWhite, ColorSpaceCatalog.Space2Layout1Depth1),
 					new DescriptorEntry (System.Windows.Media.PixelFormats.Gray8, ColorSpaceCatalog.Space2Layout1Depth8),
 					new DescriptorEntry (System.Windows.Media.PixelFormats.Gray16, ColorSpaceCatalog.Space2Layout1Depth16),
@@ -530,21 +529,21 @@ namespace App.Imaging.Conversion
 			{
 				WmpOptions options = new WmpOptions();
 
-				options.Lossless = (bool)parameters.GetByName(StringTable.GetString(1120687536)).Value;
-				options.ImageQualityLevel = (float)parameters.GetByName(StringDecryptor.DecryptString(1120687540)).Value;
-				options.UseCodecOptions = (bool)parameters.GetByName(StringTable.GetString(1120687539)).Value;
-				options.QualityLevel = (byte)parameters.GetByName(StringDecryptor.DecryptString(1120687542)).Value;
-				options.OverlapLevel = (byte)parameters.GetByName(StringTable.GetString(1120687538)).Value;
-				options.SubsamplingLevel = (byte)parameters.GetByName(StringDecryptor.DecryptString(1120687544)).Value;
-				options.HorizontalTileSlices = (short)parameters.GetByName(StringTable.GetString(1120687541)).Value;
-				options.VerticalTileSlices = (short)parameters.GetByName(StringDecryptor.DecryptString(1120687546)).Value;
-				options.FrequencyOrder = (bool)parameters.GetByName(StringTable.GetString(1120687540)).Value;
-				options.InterleavedAlpha = (bool)parameters.GetByName(StringDecryptor.DecryptString(1120687548)).Value;
-				options.AlphaQualityLevel = (byte)parameters.GetByName(StringTable.GetString(1120687543)).Value;
-				options.CompressedDomainTranscode = (bool)parameters.GetByName(StringDecryptor.DecryptString(1120687550)).Value;
-				options.ImageDataDiscardLevel = (byte)parameters.GetByName(StringTable.GetString(1120687542)).Value;
-				options.AlphaDataDiscardLevel = (byte)parameters.GetByName(StringDecryptor.DecryptString(1120687488)).Value;
-				options.IgnoreOverlap = (bool)parameters.GetByName(StringTable.GetString(1120687545)).Value;
+				options.Lossless = (bool)parameters.GetByName(StringTable.GetString(1120687541)).Value;
+				options.ImageQualityLevel = (float)parameters.GetByName(StringTable.GetString(1120687540)).Value;
+				options.UseCodecOptions = (bool)parameters.GetByName(StringTable.GetString(1120687543)).Value;
+				options.QualityLevel = (byte)parameters.GetByName(StringTable.GetString(1120687542)).Value;
+				options.OverlapLevel = (byte)parameters.GetByName(StringTable.GetString(1120687545)).Value;
+				options.SubsamplingLevel = (byte)parameters.GetByName(StringTable.GetString(1120687544)).Value;
+				options.HorizontalTileSlices = (short)parameters.GetByName(StringTable.GetString(1120687547)).Value;
+				options.VerticalTileSlices = (short)parameters.GetByName(StringTable.GetString(1120687546)).Value;
+				options.FrequencyOrder = (bool)parameters.GetByName(StringTable.GetString(1120687549)).Value;
+				options.InterleavedAlpha = (bool)parameters.GetByName(StringTable.GetString(1120687548)).Value;
+				options.AlphaQualityLevel = (byte)parameters.GetByName(StringTable.GetString(1120687551)).Value;
+				options.CompressedDomainTranscode = (bool)parameters.GetByName(StringTable.GetString(1120687550)).Value;
+				options.ImageDataDiscardLevel = (byte)parameters.GetByName(StringTable.GetString(1120687489)).Value;
+				options.AlphaDataDiscardLevel = (byte)parameters.GetByName(StringTable.GetString(1120687488)).Value;
+				options.IgnoreOverlap = (bool)parameters.GetByName(StringTable.GetString(1120687491)).Value;
 
 				return options;
 			}

@@ -161,7 +161,7 @@ namespace ImageGear.WPF.BitmapSourceConversion
 
 				channels[index] = new ImGearMaskColorChannelInfo(ImGearMaskChannelModes.INVERTED, new ImGearColorSpace(ImGearColorSpaceIDs.RGB), color);
 				((ImGearMaskColorChannelInfo)channels[index]).Opacity = 50;
-				channels[index].Name = StringDecryptor.DecryptString(1120687530)+ (index + 1).ToString();
+				channels[index].Name = StringTable.GetString(1120687530)+ (index + 1).ToString();
 			}
 			return channels;
 		}

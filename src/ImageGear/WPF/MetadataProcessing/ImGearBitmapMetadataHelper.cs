@@ -33,7 +33,7 @@ namespace ImageGear.WPF.MetadataProcessing
 			foreach (string s in bitmapMetadata)
 				SetMetadataFromPath(bitmapMetadata, s, imageGearMetadata);
 
-            if (bitmapMetadata.Format.CompareTo(StringDecryptor.DecryptString(1120687521)) == 0)
+            if (bitmapMetadata.Format.CompareTo(StringTable.GetString(1120687521)) == 0)
                 SortExif(imageGearMetadata);
 		}
 
@@ -48,17 +48,17 @@ namespace ImageGear.WPF.MetadataProcessing
 			{
 				// With no matching entry, a path of this form is rewritten into a plain integer
 				// and used as the tag; int.Parse throws if the result is not numeric.
-				if (path2.Contains(StringDecryptor.DecryptString(1120687520)))
+				if (path2.Contains(StringTable.GetString(1120687520)))
 				{
-                    path2 = path2.Replace(StringTable.GetString(1120687521), StringDecryptor.DecryptString(1120687523));
-                    path2 = path2.Replace(StringDecryptor.DecryptString(1120687522), StringTable.GetString(1120687520));
+                    path2 = path2.Replace(StringTable.GetString(1120687521), StringTable.GetString(1120687523));
+                    path2 = path2.Replace(StringTable.GetString(1120687522), StringTable.GetString(1120687520));
                     tag = int.Parse(path2);
 				}
 			}
 
 			if (entry == null)
 			{
-				entry = new MetadataEntry(ImGearMetadataFormats.Unknown, tag, StringTable.GetString(1120687520), StringDecryptor.DecryptString(1120687523), StringTable.GetString(1120687520), false);
+				entry = new MetadataEntry(ImGearMetadataFormats.Unknown, tag, StringTable.GetString(1120687520), StringTable.GetString(1120687523), StringTable.GetString(1120687520), false);
 			}
 
 			// Nested metadata blocks become subtrees read recursively; anything else becomes a

@@ -165,7 +165,7 @@ namespace ImageGear.WPF.XPS
                 new int[3] { 8,8,8 }, false ); 
             
 			// 96 DPI matches WPF device-independent units, so one page unit equals one DIB pixel.
-			base.DIB.ImageResolution.Units = ImGearResolutionUnits.AsInch;
+			base.DIB.ImageResolution.Units = ImGearResolutionUnits.INCHES;
             base.DIB.ImageResolution.XNumerator = 96;
             base.DIB.ImageResolution.XDenominator = 1;
             base.DIB.ImageResolution.YNumerator = 96;
