@@ -1,5 +1,5 @@
 using System.IO;
-using App.Imaging;
+using App;
 using ImageGear.Core;
 using ImageGear.Formats;
 using ImageGear.WPF.HDP;
@@ -10,6 +10,14 @@ namespace ImageGear.WPF.Tests
 {
     public class FormatTests
     {
+        /// <summary>
+        /// The filter as XpsFormat.CreateFormat makes it, behind the licence check.
+        /// </summary>
+        private static FormatBase CreateXpsFormat()
+        {
+            return (FormatBase)Internal.CallStatic("App.Imaging.XpsFormat", "CreateFormat");
+        }
+
         [Fact]
         public void LicenceCheckRefusesBothFactories()
         {
@@ -25,23 +33,23 @@ namespace ImageGear.WPF.Tests
         {
             Storage.ImageStream stream = Storage.ImageStream.FromStream(new MemoryStream(header));
 
-            Assert.Equal(expected, new XpsFormat().DetectFormat(stream));
+            Assert.Equal(expected, CreateXpsFormat().DetectFormat(stream));
             Assert.Equal(0, stream.GetStream().Position);
         }
 
         [Fact]
         public void SaveOptionsCarryBothStoredResolutions()
         {
-            XpsFormat.XpsSaveParameters options = (XpsFormat.XpsSaveParameters)new XpsFormat().CreateSaveOptions();
+            SaveOptionsBase options = CreateXpsFormat().CreateSaveOptions();
 
-            Assert.Equal(96, options.ResolutionX);
-            Assert.Equal(96, options.ResolutionY);
+            Assert.Equal(96, Internal.Field(options, "ResolutionX"));
+            Assert.Equal(96, Internal.Field(options, "ResolutionY"));
         }
 
         [Fact]
         public void RenderResolutionNamesFindTheFilterParameters()
         {
-            ImGearFormatParameters parameters = ((IImGearFormat)new XpsFormat()).Parameters;
+            ImGearFormatParameters parameters = CreateXpsFormat().Parameters;
 
             Assert.Equal(96, parameters.GetByName(ImGearXPS.RenderHorResolutionParamName).Value);
             Assert.Equal(96, parameters.GetByName(ImGearXPS.RenderVerResolutionParamName).Value);

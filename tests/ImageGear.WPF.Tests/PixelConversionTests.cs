@@ -1,5 +1,3 @@
-using App.Imaging;
-using App.Imaging.Conversion;
 using ImageGear.Core;
 using Xunit;
 
@@ -22,11 +20,11 @@ namespace ImageGear.WPF.Tests
         public void PackThenUnpackGivesThePixelsBack(int bits, int[] pixels)
         {
             uint width = (uint)pixels.Length;
-            ImGearPixelArray packed = new ImGearPixelArray((int)PixelConverter.ComputeStride(width, (uint)bits), 1, 8);
+            ImGearPixelArray packed = new ImGearPixelArray((int)Stride(width, (uint)bits), 1, 8);
             ImGearPixelArray unpacked = new ImGearPixelArray(pixels.Length, 1, 8);
 
-            new BitPacker((uint)bits).ConvertPixels(Row(1, pixels), packed, width);
-            new BitUnpacker((uint)bits).ConvertPixels(packed, unpacked, width);
+            Convert("App.Imaging.Conversion.BitPacker", Row(1, pixels), packed, width, (uint)bits);
+            Convert("App.Imaging.Conversion.BitUnpacker", packed, unpacked, width, (uint)bits);
 
             for (int i = 0; i < pixels.Length; i++)
                 Assert.Equal(pixels[i], unpacked[i, 0]);
@@ -36,7 +34,7 @@ namespace ImageGear.WPF.Tests
         public void PackedBitsStartAtTheMostSignificantEnd()
         {
             ImGearPixelArray packed = new ImGearPixelArray(4, 1, 8);
-            new BitPacker(1).ConvertPixels(Row(1, 1, 0, 0, 0, 0, 0, 0, 0, 1, 1), packed, 10);
+            Convert("App.Imaging.Conversion.BitPacker", Row(1, 1, 0, 0, 0, 0, 0, 0, 0, 1, 1), packed, 10, 1u);
             Assert.Equal(0x80, packed[0, 0]);
             Assert.Equal(0xC0, packed[1, 0]);
         }
@@ -45,7 +43,7 @@ namespace ImageGear.WPF.Tests
         public void ChannelSwapSwapsChannelsZeroAndTwoOnly()
         {
             ImGearPixelArray result = new ImGearPixelArray(2, 4, 8);
-            new ChannelSwapTransform(4, 8).ConvertPixels(Row(4, 1, 2, 3, 4, 5, 6, 7, 8), result, 2);
+            Convert("App.Imaging.ChannelSwapTransform", Row(4, 1, 2, 3, 4, 5, 6, 7, 8), result, 2, 4u, 8u);
             Assert.Equal(new[] { 3, 2, 1, 4, 7, 6, 5, 8 }, Samples(result, 2, 4));
         }
 
@@ -53,11 +51,11 @@ namespace ImageGear.WPF.Tests
         public void ReplicatorZeroesExtraChannelsAndDropsSurplusOnes()
         {
             ImGearPixelArray widened = new ImGearPixelArray(2, 4, 8);
-            new PixelReplicator(3, 4, 8).ConvertPixels(Row(3, 1, 2, 3, 4, 5, 6), widened, 2);
+            Convert("App.Imaging.Conversion.PixelReplicator", Row(3, 1, 2, 3, 4, 5, 6), widened, 2, 3u, 4u, 8u);
             Assert.Equal(new[] { 1, 2, 3, 0, 4, 5, 6, 0 }, Samples(widened, 2, 4));
 
             ImGearPixelArray narrowed = new ImGearPixelArray(2, 3, 8);
-            new PixelReplicator(4, 3, 8).ConvertPixels(Row(4, 1, 2, 3, 4, 5, 6, 7, 8), narrowed, 2);
+            Convert("App.Imaging.Conversion.PixelReplicator", Row(4, 1, 2, 3, 4, 5, 6, 7, 8), narrowed, 2, 4u, 3u, 8u);
             Assert.Equal(new[] { 1, 2, 3, 5, 6, 7 }, Samples(narrowed, 2, 3));
         }
 
@@ -65,7 +63,7 @@ namespace ImageGear.WPF.Tests
         public void CopierCopiesTheRow()
         {
             ImGearPixelArray result = new ImGearPixelArray(2, 3, 8);
-            new PixelArrayCopier(3, 8).ConvertPixels(Row(3, 9, 8, 7, 6, 5, 4), result, 2);
+            Convert("App.Imaging.PixelArrayCopier", Row(3, 9, 8, 7, 6, 5, 4), result, 2, 3u, 8u);
             Assert.Equal(new[] { 9, 8, 7, 6, 5, 4 }, Samples(result, 2, 3));
         }
 
@@ -76,7 +74,17 @@ namespace ImageGear.WPF.Tests
         [InlineData(33u, 1u, 8u)]
         public void StrideIsPaddedToThirtyTwoBits(uint width, uint bitsPerPixel, uint expected)
         {
-            Assert.Equal(expected, PixelConverter.ComputeStride(width, bitsPerPixel));
+            Assert.Equal(expected, Stride(width, bitsPerPixel));
+        }
+
+        private static void Convert(string converter, ImGearPixelArray source, ImGearPixelArray destination, uint width, params object[] args)
+        {
+            Internal.Call(Internal.Create(converter, args), "ConvertPixels", source, destination, width);
+        }
+
+        private static uint Stride(uint width, uint bitsPerPixel)
+        {
+            return (uint)Internal.CallStatic("App.Imaging.PixelConverter", "ComputeStride", width, bitsPerPixel);
         }
 
         private static int[] Samples(ImGearPixelArray row, int width, int channels)

@@ -16,11 +16,30 @@ namespace ImageGear.WPF.XPS
         ImGearXPS()
         {
         }
+
+        /// <summary>
+        /// Name of the XPS filter parameter that holds the horizontal render resolution, in dots
+        /// per inch; XpsFormat stores its first resolution parameter under it.
+        /// </summary>
+        public static string RenderHorResolutionParamName
+        {
+            get { return StringTable.GetString(1120687522); }
+        }
+
+        /// <summary>
+        /// Name of the XPS filter parameter that holds the vertical render resolution, in dots per
+        /// inch; XpsFormat stores its second resolution parameter under it.
+        /// </summary>
+        public static string RenderVerResolutionParamName
+        {
+            get { return StringTable.GetString(1120687525); }
+        }
+
         public static IImGearFormat CreateXPSFormat()
         {
             // The licence is validated before any format object is created; the handler is only
             // returned once validation passes.
-            ImGearLicense.Validate(Storage.LicenseType.Xps, StringTable.GetString(1120687519));
+            ImGearLicense.VerifyLicense(Storage.LicenseType.Xps, StringTable.GetString(1120687519));
             return XpsFormat.CreateFormat();
         }
     }
