@@ -1,0 +1,5 @@
+// Stand-in for the imaging SDK that this library plugs into (not ours, not available here): assembly attributes.
+using System.Runtime.CompilerServices;
+
+// The library's vector pages override ImGearVectorPage's internal members.
+[assembly: InternalsVisibleTo("ImageGear.WPF, PublicKey=0024000004800000940000000602000000240000525341310004000001000100dfad84faacae8d5d0f6cab8f9e9d6d685ac606c39ff207b72cd94ac968cdc6909581341b5841944be3fe9ee22b51170e5074a0887dd5a73c0b185c837870b952249020c592b6b37f68513dc6956c7f4214f16ffcc9a7cee97cf62c4fe3ba0fc2eebd3ac4057cbd269755f3403de992a7582d06d958b28ff7d192e0f72101a49b")]
