@@ -3,22 +3,17 @@ namespace App.Binary
 {
     public enum ByteOrder
     {
-        LittleEndian,
         BigEndian
     }
 
     public static class ImGearFormatUtils
     {
         /// <summary>
-        /// The 32-bit value in the four bytes at offset, in the given byte order.
+        /// The 32-bit value in the four bytes at offset, most significant byte first (the one order callers use).
         /// </summary>
         public static int LoadInt32(byte[] data, int offset, ByteOrder order)
         {
-            if (order == ByteOrder.BigEndian)
-            {
-                return data[offset] << 24 | data[offset + 1] << 16 | data[offset + 2] << 8 | data[offset + 3];
-            }
-            return data[offset + 3] << 24 | data[offset + 2] << 16 | data[offset + 1] << 8 | data[offset];
+            return data[offset] << 24 | data[offset + 1] << 16 | data[offset + 2] << 8 | data[offset + 3];
         }
     }
 }

@@ -10,9 +10,7 @@ namespace App
     /// </summary>
     public enum SeekMode
     {
-        Begin = 0,
-        Current = 1,
-        End = 2
+        Begin = 0
     }
 
     /// <summary>

@@ -75,7 +75,7 @@ namespace Storage
 
         public void Seek(long offset, SeekMode mode)
         {
-            // SeekMode keeps SeekOrigin's order.
+            // SeekMode.Begin is SeekOrigin.Begin.
             stream.Seek(offset, (SeekOrigin)mode);
         }
     }
