@@ -544,15 +544,14 @@ namespace ImageGear.WPF
             }
         }
         /// <summary>
-        /// `Sort` and `SortComparer` changes both reapply the current `Sort` option. The comparer
-        /// itself is not consulted by `ApplySort`.
+        /// `Sort` and `SortComparer` changes both reapply the current `Sort` option, which orders
+        /// the items by `SortComparer` when it is `Custom`.
         /// </summary>
         private static void OnSortChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
             var instance = (ImGearThumbnailCtl)dependencyObject;
 
-            // For a `SortComparer` change, `NewValue` is the comparer, not a sort option.
-            instance.ApplySort((ImGearSortOptions)e.NewValue);
+            instance.ApplySort(instance.Sort);
         }
 
         [Browsable(false), Description]
@@ -1758,8 +1757,9 @@ namespace ImageGear.WPF
 
         /// <summary>
         /// Sorting goes through the collection's default view, which bound item controls display.
-        /// The underlying collection order never changes. Only `ByTitle` and `ByDate` add a sort
-        /// description, so any other option leaves the items in insertion order.
+        /// The underlying collection order never changes. `ByTitle` and `ByDate` add a sort
+        /// description and `Custom` orders by `SortComparer`, so any other option leaves the items
+        /// in insertion order.
         /// </summary>
         private void ApplySort(ImGearSortOptions option)
         {
@@ -1769,9 +1769,14 @@ namespace ImageGear.WPF
             if (_imageDataItems != null)
             {
                 lcv = (ListCollectionView)CollectionViewSource.GetDefaultView(_imageDataItems);
+                IComparer<ImGearThumbnailItem> comparer = SortComparer;
                 // Clearing first makes each call replace the previous sort instead of adding
                 // another key.
                 lcv.SortDescriptions.Clear();
+                // The view takes a non-generic comparer, which hands each pair on to `SortComparer`.
+                lcv.CustomSort = option == ImGearSortOptions.Custom && comparer != null
+                    ? Comparer<object>.Create((x, y) => comparer.Compare((ImGearThumbnailItem)x, (ImGearThumbnailItem)y))
+                    : null;
                 if (option == ImGearSortOptions.ByTitle)
                 {
                     lcv.SortDescriptions.Add(new SortDescription("Title", ListSortDirection.Ascending));

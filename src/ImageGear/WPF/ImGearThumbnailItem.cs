@@ -174,15 +174,17 @@ namespace ImageGear.WPF
         }
 
         /// <summary>
-        /// Reads the page again from its file, so changes made to the file show; a page held in
-        /// memory keeps its own. The image is then rebuilt.
+        /// Reads the page and its file's last write time again, so changes made to the file show;
+        /// a page held in memory keeps its own. The image is then rebuilt.
         /// </summary>
         public void Reload()
         {
             if (source != null)
             {
                 page = LoadPage();
+                timestamp = System.IO.File.GetLastWriteTime(source.File.Path);
                 OnPropertyChanged("Page");
+                OnPropertyChanged("Timestamp");
             }
             LoadThumbnail();
         }

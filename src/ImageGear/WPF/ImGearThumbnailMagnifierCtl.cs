@@ -18,12 +18,14 @@ namespace ImageGear.WPF
         private const int ScreenPixelsPerMetre = 3780;
 
         /// <summary>
-        /// The page is fitted into width by height keeping its proportions, and shown at the size
-        /// it is made, so the popup takes that size.
+        /// The control takes the whole width by height, so the cursor at the popup's centre is at
+        /// the page's centre; the page is fitted into it keeping its proportions and shown centred.
         /// </summary>
         public ImGearThumbnailMagnifierCtl(ImGearPage page, int width, int height)
         {
             ImGearBitmapSourceConverter converter = new ImGearBitmapSourceConverter();
+            this.Width = width;
+            this.Height = height;
             this.Stretch = Stretch.None;
             this.Source = converter.ThumbnailFromImGearPage(page, width, height, Colors.White,
                                                             ScreenPixelsPerMetre, ScreenPixelsPerMetre, null);

@@ -93,7 +93,6 @@ namespace App.Imaging.Conversion
                     // The pending flag is cleared before the drag starts, so one BeginDrag yields
                     // at most one drag.
                     dragPending = false;
-                    isDragging = true;
                     data = CreateDataObject(false, items);
                     if (data != null)
                     {
@@ -101,6 +100,7 @@ namespace App.Imaging.Conversion
 
                         // DoDragDrop blocks until the drop finishes. isDragging is only true
                         // during this call.
+                        isDragging = true;
                         effect = DragDrop.DoDragDrop(thumbnailCtl, data, DragDropEffects.Copy | DragDropEffects.Move);
                         isDragging = false;
                         if (effect == DragDropEffects.Move)
@@ -109,13 +109,15 @@ namespace App.Imaging.Conversion
                             int index, deleteIndex;
 
                             // Collection goes from the end so items are gathered before any
-                            // deletion changes the indexes. This pass tests only Selected, not the
-                            // file filter used to build the paths.
+                            // deletion changes the indexes. This pass uses the same filter as the
+                            // paths, so only the dragged items are removed.
                             for (index = items.Count - 1; index >= 0; index--)
                             {
-                                if (items[index].Selected)
+                                ImGearThumbnailItem item = items[index];
+
+                                if (item != null && item.Selected && item.Source != null && item.Source.File != null)
                                 {
-                                    movedItems.Add(items[index]);
+                                    movedItems.Add(item);
                                 }
                             }
                             for (deleteIndex = 0; deleteIndex < movedItems.Count; deleteIndex++)
