@@ -237,17 +237,18 @@ namespace ImageGear.WPF
         /// <param name="Y">Y position of mouse in the source view.</param>
         private void Magnify(int X, int Y)
         {
-            // Absolute placement takes screen coordinates; half the popup size is subtracted so
+            Graphics sourceViewGraphics = SourceView.CreateGraphics();
+            // Absolute placement takes screen coordinates in 1/96 inch, so the screen point in
+            // device pixels is converted with the view's DPI; half the popup size is subtracted so
             // the cursor sits at its centre.
             System.Drawing.Point screenPoint = SourceView.PointToScreen(new System.Drawing.Point(X, Y));
-            popup.HorizontalOffset = screenPoint.X - PopupWidth / 2;
-            popup.VerticalOffset = screenPoint.Y - PopupHeight / 2;
+            popup.HorizontalOffset = screenPoint.X * 96.0 / sourceViewGraphics.DpiX - PopupWidth / 2;
+            popup.VerticalOffset = screenPoint.Y * 96.0 / sourceViewGraphics.DpiY - PopupHeight / 2;
 
             ImGearPoint[] point = new ImGearPoint[1];
             point[0].X = X;
             point[0].Y = Y;
 
-            Graphics sourceViewGraphics = SourceView.CreateGraphics();
             SourceView.Display.ConvertCoordinates(
                SourceView,
                sourceViewGraphics,

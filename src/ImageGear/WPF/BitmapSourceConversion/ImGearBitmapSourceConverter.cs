@@ -329,12 +329,22 @@ namespace ImageGear.WPF.BitmapSourceConversion
 
 		public BitmapSource BitmapSourceFromBitmap(System.Drawing.Bitmap bitmap)
 		{
-			// GetHbitmap creates a GDI handle; this method never releases it.
 			IntPtr hBitmap = bitmap.GetHbitmap();
 			BitmapSource bitmapSource = null;
-			bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, System.IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+			try
+			{
+				bitmapSource = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, System.IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+			}
+			finally
+			{
+				// The BitmapSource holds its own copy of the pixels, so the GDI handle is freed.
+				DeleteObject(hBitmap);
+			}
 			return bitmapSource;
 		}
+
+		[System.Runtime.InteropServices.DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		/// <summary>
 		/// Vector pages are rasterized first. Any page that is not raster after that gives null.

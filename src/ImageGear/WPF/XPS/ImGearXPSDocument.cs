@@ -17,8 +17,9 @@ namespace ImageGear.WPF.XPS
 {
     /// <summary>
     /// A multi-page document in XPS format, whose pages are ImGearXPSPage objects. A document
-    /// opened from a stream keeps its package open until it is disposed, because the pages'
-    /// FixedPage visuals are read from it.
+    /// opened from a stream reads a private in-memory copy of it, and its package stays open after
+    /// the document is disposed, because the pages' FixedPage visuals still read from it; the
+    /// package is collected with the last page that uses it.
     /// </summary>
     public class ImGearXPSDocument : ImGearDocument
     {
@@ -243,7 +244,8 @@ namespace ImageGear.WPF.XPS
         }
 
         /// <summary>
-        /// Closes the package the document was opened from and removes it from PackageStore.
+        /// Closes the XPS view of the package the document was opened from and removes the package
+        /// from PackageStore; the package itself stays open for the pages that still read from it.
         /// </summary>
         public override void Dispose()
         {
@@ -251,7 +253,6 @@ namespace ImageGear.WPF.XPS
             {
                 _xpsDocument.Close();
                 PackageStore.RemovePackage(_packageUri);
-                _package.Close();
                 _package = null;
                 _xpsDocument = null;
                 _packageUri = null;
@@ -261,13 +262,17 @@ namespace ImageGear.WPF.XPS
         }
 
         /// <summary>
-        /// Opens the package read-only, registers it in PackageStore under a new address (the
+        /// Opens the package read-only over an in-memory copy of the whole stream, so that its pages
+        /// outlive the caller's stream, registers it in PackageStore under a new address (the
         /// fixed document sequence loads its parts through it) and reads its core properties
         /// into the metadata tree.
         /// </summary>
         private FixedDocumentSequence Open(Stream stream)
         {
-            _package = Package.Open(stream, FileMode.Open, FileAccess.Read);
+            MemoryStream copy = new MemoryStream();
+            stream.Seek(0, SeekOrigin.Begin);
+            stream.CopyTo(copy);
+            _package = Package.Open(copy, FileMode.Open, FileAccess.Read);
             _packageUri = new Uri("memorystream://" + Guid.NewGuid().ToString("N") + ".xps");
             PackageStore.AddPackage(_packageUri, _package);
             _xpsDocument = new XpsDocument(_package, CompressionOption.NotCompressed, _packageUri.AbsoluteUri);
