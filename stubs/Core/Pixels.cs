@@ -72,19 +72,14 @@ namespace ImageGear.Core
         public Array Data { get; private set; }
 
         /// <summary>
-        /// A sample as an unsigned value. The row ends at Data's last sample: a sample past it
-        /// reads as 0 and writing one changes nothing, since the bit packers work in whole bytes on
-        /// rows whose width is not a multiple of the pixels in a byte.
+        /// A sample as an unsigned value. The row ends at Data's last sample; a sample past it is
+        /// out of range.
         /// </summary>
         public int this[int pixel, int channel]
         {
             get
             {
                 int index = pixel * channelCount + channel;
-                if (index >= Data.Length)
-                {
-                    return 0;
-                }
                 if (Data is byte[])
                 {
                     return ((byte[])Data)[index];
@@ -98,10 +93,6 @@ namespace ImageGear.Core
             set
             {
                 int index = pixel * channelCount + channel;
-                if (index >= Data.Length)
-                {
-                    return;
-                }
                 if (Data is byte[])
                 {
                     ((byte[])Data)[index] = (byte)value;

@@ -57,6 +57,17 @@ namespace ImageGear.WPF.Tests
             ImGearPixelArray narrowed = new ImGearPixelArray(2, 3, 8);
             Convert("App.Imaging.Conversion.PixelReplicator", Row(4, 1, 2, 3, 4, 5, 6, 7, 8), narrowed, 2, 4u, 3u, 8u);
             Assert.Equal(new[] { 1, 2, 3, 5, 6, 7 }, Samples(narrowed, 2, 3));
+
+            ImGearPixelArray deep = new ImGearPixelArray(2, 3, 16);
+            for (int i = 0; i < 6; i++)
+                deep[i / 3, i % 3] = 1000 * (i + 1);
+            ImGearPixelArray deepWidened = new ImGearPixelArray(2, 4, 16);
+            Convert("App.Imaging.Conversion.PixelReplicator", deep, deepWidened, 2, 3u, 4u, 16u);
+            Assert.Equal(new[] { 1000, 2000, 3000, 0, 4000, 5000, 6000, 0 }, Samples(deepWidened, 2, 4));
+
+            ImGearPixelArray shallowWidened = new ImGearPixelArray(2, 4, 4);
+            Convert("App.Imaging.Conversion.PixelReplicator", Row(3, 1, 2, 3, 4, 5, 6), shallowWidened, 2, 3u, 4u, 4u);
+            Assert.Equal(new[] { 1, 2, 3, 0, 4, 5, 6, 0 }, Samples(shallowWidened, 2, 4));
         }
 
         [Fact]

@@ -33,7 +33,8 @@ namespace App.Imaging.Conversion
         private void AllocateBuffers(uint width)
         {
             uint stride = PixelConverter.ComputeStride(bitsPerPixel, width);
-            sourceBuffer = new ImGearPixelArray((int)width, 1, 8);
+            // The input is padded with zeros past the width, so a final partial byte reads whole.
+            sourceBuffer = new ImGearPixelArray((int)width + 7, 1, 8);
             // The output buffer is sized by ComputeStride for the packed depth, not by the width.
             destinationBuffer = new ImGearPixelArray((int)stride, 1, 8);
         }

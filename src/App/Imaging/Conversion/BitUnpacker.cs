@@ -27,15 +27,16 @@ namespace App.Imaging.Conversion
             AllocateBuffers(width);
             source.Data.CopyTo(sourceBuffer.Data, 0);
             UnpackPixels(width);
-            destinationBuffer.Data.CopyTo(destination.Data, 0);
+            Array.Copy(destinationBuffer.Data, destination.Data, (int)width);
         }
 
         private void AllocateBuffers(uint width)
         {
-            // Both buffers are one byte per pixel, sized to the width. That is enough for the
-            // packed input, which never needs more bytes than there are pixels.
+            // Both buffers are one byte per pixel. The source is sized to the width, which is
+            // enough for the packed input, as it never needs more bytes than there are pixels. The
+            // destination has room for a whole last byte, of which only the width is copied out.
             sourceBuffer = new ImGearPixelArray((int)width, 1, 8);
-            destinationBuffer = new ImGearPixelArray((int)width, 1, 8);
+            destinationBuffer = new ImGearPixelArray((int)width + 7, 1, 8);
         }
 
         private void UnpackPixels(uint width)
@@ -48,7 +49,7 @@ namespace App.Imaging.Conversion
             if (bitsPerPixel == 1)
             {
                 // The count rounds up, so a final partial byte is still unpacked. For example,
-                // width 10 gives 2 bytes, which expand to 16 outputs.
+                // width 10 gives 2 bytes, which expand to 16 outputs in the padded buffer.
                 byteCount = (uint)Math.Ceiling((float)width / 8);
                 for (byteIndex = 0; byteIndex < byteCount; byteIndex++)
                 {

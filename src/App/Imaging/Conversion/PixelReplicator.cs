@@ -4,7 +4,7 @@ using ImageGear.Core;
 namespace App.Imaging.Conversion
 {
     /// <summary>
-    /// Copies the first bytes of each pixel between formats with different channel counts at the
+    /// Copies the first channels of each pixel between formats with different channel counts at the
     /// same depth. Extra destination channels stay zero, and extra source channels are dropped.
     /// </summary>
     internal sealed class PixelReplicator : PixelConverter
@@ -45,22 +45,20 @@ namespace App.Imaging.Conversion
 
         private void CopyPixels(uint width)
         {
-            uint sourceBytes, destinationBytes;
-            uint bytesToCopy;
+            uint sourceChannels, destinationChannels;
+            uint channelsToCopy;
             int pixel = 0;
 
-            // Bytes are counted as bits shifted right by 3. For example, 3 channels at 8 bits
-            // gives 3 bytes.
-            sourceBytes = sourceBitsPerPixel >> 3;
-            destinationBytes = destinationBitsPerPixel >> 3;
-            bytesToCopy = Math.Min(sourceBytes, destinationBytes);
+            // Channels are counted as bits per pixel over the depth. For example, 3 channels at 16
+            // bits gives 48 bits, which is 3 channels.
+            sourceChannels = sourceBitsPerPixel / bitDepth;
+            destinationChannels = destinationBitsPerPixel / bitDepth;
+            channelsToCopy = Math.Min(sourceChannels, destinationChannels);
             while (pixel < width)
             {
                 int channel = 0;
-                while (channel < bytesToCopy)
+                while (channel < channelsToCopy)
                 {
-                    // The channel index counts bytes, so the copy lines up with channels only at
-                    // depth 8.
                     destinationBuffer[pixel, channel] = sourceBuffer[pixel, channel];
                     channel++;
                 }
