@@ -44,9 +44,8 @@ namespace App.Imaging
 
         public override int GetHashCode()
         {
-            // The hash is per instance. Equal keys built separately can have different hashes, so
-            // hashed lookups will not find them by value.
-            return base.GetHashCode();
+            // Built from the same three values that equality compares, so equal keys hash alike.
+            return ((int)ColorSpaceId * 31 + layout) * 31 + depth;
         }
 
         public override bool Equals(object obj)

@@ -117,11 +117,13 @@ namespace App.Imaging
 
         public override void SavePage(ImageGear.Core.ImGearPage page, Storage.ImageStream stream, int pageIndex, ImageGear.Formats.ImGearCompressions compression, ImageGear.Formats.ImGearSavingModes savingMode, ImageGear.Formats.ImGearSaveOptions saveOptions, SaveOptionsBase parameters)
         {
-            ImageGear.WPF.XPS.ImGearXPSDocument document = new ImageGear.WPF.XPS.ImGearXPSDocument();
-            // Wraps the raster page in a one-page document sized to its DIB, then reuses the
-            // document save path with the caller's saving mode.
-            document.InsertPage(0, page, page.DIB.Width, page.DIB.Height);
-            SaveDocument(document, stream, pageIndex, compression, savingMode, saveOptions, parameters);
+            using (ImageGear.WPF.XPS.ImGearXPSDocument document = new ImageGear.WPF.XPS.ImGearXPSDocument())
+            {
+                // Wraps the raster page in a one-page document sized to its DIB, then reuses the
+                // document save path with the caller's saving mode.
+                document.InsertPage(0, page, page.DIB.Width, page.DIB.Height);
+                SaveDocument(document, stream, pageIndex, compression, savingMode, saveOptions, parameters);
+            }
         }
 
         public override ImageGear.Core.ImGearDocument OpenDocument(Storage.ImageStream stream, int firstPage, int pageCount, ReadOptions options, SaveOptionsBase parameters)
@@ -167,7 +169,8 @@ namespace App.Imaging
             if (compression == ImageGear.Formats.ImGearCompressions.AUTO)
                 compression = ImageGear.Formats.ImGearCompressions.NONE;
 
-            dest = null;
+            // An empty or new stream has no pages to keep, so it starts as an empty document.
+            dest = ImageGear.WPF.XPS.ImGearXPSDocument.CreateEmpty();
 
             // open the existing file unless it is overwritten
             if (savingMode != ImageGear.Formats.ImGearSavingModes.OVERWRITE && DetectFormat(stream))
@@ -200,60 +203,70 @@ namespace App.Imaging
                 }
             }
 
-            switch (savingMode)
+            try
             {
-                case ImageGear.Formats.ImGearSavingModes.OVERWRITE:
-                    {
-                        dest = source;
-                        break;
-                    }
-                case ImageGear.Formats.ImGearSavingModes.APPEND:
-                    {
-                        pos = 0;
-                        while (pos < source.Pages.Count)
+                switch (savingMode)
+                {
+                    case ImageGear.Formats.ImGearSavingModes.OVERWRITE:
                         {
-                            dest.Pages.Add(source.Pages[pos]);
-                            pos++;
+                            dest = source;
+                            break;
                         }
-
-                        break;
-                    }
-                case ImageGear.Formats.ImGearSavingModes.INSERT:
-                    {
-                        cnt = 0;
-                        while (cnt < source.Pages.Count)
+                    case ImageGear.Formats.ImGearSavingModes.APPEND:
                         {
-                            // Offsets by cnt so the inserted pages stay contiguous and in source
-                            // order, starting at pageIndex.
-                            dest.Pages.Insert(pageIndex + cnt, source.Pages[cnt]);
-                            cnt++;
-                        }
+                            pos = 0;
+                            while (pos < source.Pages.Count)
+                            {
+                                dest.Pages.Add(source.Pages[pos]);
+                                pos++;
+                            }
 
-                        break;
-                    }
-                case ImageGear.Formats.ImGearSavingModes.REPLACE:
-                    {
-                        count = 0;
-                        while (count < source.Pages.Count)
+                            break;
+                        }
+                    case ImageGear.Formats.ImGearSavingModes.INSERT:
                         {
-                            // Pages past the end of dest are appended, so replacing 3 pages at
-                            // index 4 of a 5-page file overwrites page 4 and adds two more.
-                            if (pageIndex + count < dest.Pages.Count)
-                                dest.Pages[pageIndex + count] = source.Pages[count];
-                            else
-                                dest.Pages.Add(source.Pages[count]);
-                            count++;
-                        }
+                            cnt = 0;
+                            while (cnt < source.Pages.Count)
+                            {
+                                // Offsets by cnt so the inserted pages stay contiguous and in source
+                                // order, starting at pageIndex.
+                                dest.Pages.Insert(pageIndex + cnt, source.Pages[cnt]);
+                                cnt++;
+                            }
 
-                        break;
-                    }
+                            break;
+                        }
+                    case ImageGear.Formats.ImGearSavingModes.REPLACE:
+                        {
+                            count = 0;
+                            while (count < source.Pages.Count)
+                            {
+                                // Pages past the end of dest are appended, so replacing 3 pages at
+                                // index 4 of a 5-page file overwrites page 4 and adds two more.
+                                if (pageIndex + count < dest.Pages.Count)
+                                    dest.Pages[pageIndex + count] = source.Pages[count];
+                                else
+                                    dest.Pages.Add(source.Pages[count]);
+                                count++;
+                            }
+
+                            break;
+                        }
+                }
+
+                // Rewinds before writing because DetectFormat or the document load may have moved the
+                // position; the whole package is rewritten from the start.
+                stream.Seek(0, SeekMode.Begin);
+                dest.SaveTo(stream);
             }
-
-            // Rewinds before writing because DetectFormat or the document load may have moved the
-            // position; the whole package is rewritten from the start.
-            stream.Seek(0, SeekMode.Begin);
-            dest.SaveTo(stream);
-            
+            finally
+            {
+                // The documents opened or made here are closed; the caller's document is not.
+                if (dest != document)
+                    dest.Dispose();
+                if (source != document && source != dest)
+                    source.Dispose();
+            }
         }
 
         internal class XpsSaveParameters : SaveOptionsBase

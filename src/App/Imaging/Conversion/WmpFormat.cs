@@ -309,9 +309,10 @@ namespace App.Imaging.Conversion
 			int currentFrame = 0;
 			WmpBitmapDecoder decoder;
 			// Any mode other than zero keeps the pages already in the stream by copying every
-			// decoded frame into the new encoder. If the stream cannot be decoded, for example
-			// when it is empty, the failure is swallowed and currentFrame stays 0, so the save
-			// goes ahead as if there were no existing pages.
+			// decoded frame into the new encoder. OnLoad decodes them all now, as the stream is
+			// overwritten below. If the stream cannot be decoded, for example when it is empty,
+			// the failure is swallowed and currentFrame stays 0, so the save goes ahead as if
+			// there were no existing pages.
 			if (mode != (ImGearSavingModes)0)
 			{
 				try
@@ -320,7 +321,7 @@ namespace App.Imaging.Conversion
 						new WmpBitmapDecoder(
 						stream.GetStream(),
 						BitmapCreateOptions.PreservePixelFormat,
-						BitmapCacheOption.Default);
+						BitmapCacheOption.OnLoad);
 					currentFrame = decoder.Frames.Count;
 					for (int j = 0; j < currentFrame; j++)
 					{
@@ -374,7 +375,8 @@ namespace App.Imaging.Conversion
 		/// <summary>
 		/// WPF builds a ColorContext only from a URI, so the profile bytes are put into an
 		/// in-memory package. That package is registered in PackageStore under a URI just long
-		/// enough to create the context, and removed afterwards.
+		/// enough to create the context, and removed and closed afterwards, even when the profile
+		/// is refused.
 		/// </summary>
 		private ColorContext CreateColorContext(byte[] profile)
 		{
@@ -398,8 +400,16 @@ namespace App.Imaging.Conversion
 			// part URI, because the context reads the profile when it is created.
 			part.GetStream().Write(profile, 0, profile.Length);
 			Uri uriPartURItoStore = System.IO.Packaging.PackUriHelper.Create(uriPackage, part.Uri);
-			ColorContext clr = new ColorContext(uriPartURItoStore);
-			System.IO.Packaging.PackageStore.RemovePackage(uriPackage);
+			ColorContext clr;
+			try
+			{
+				clr = new ColorContext(uriPartURItoStore);
+			}
+			finally
+			{
+				System.IO.Packaging.PackageStore.RemovePackage(uriPackage);
+				pkg.Close();
+			}
 
 			return clr;
 		}
