@@ -67,8 +67,15 @@ namespace ImageGear.WPF
             get { return (ImGearPageView)GetValue(SourceViewProperty); }
             set
             {
-                // Assigning the same view twice adds the handlers twice, so each event would then
-                // fire twice.
+                // The old view's handlers are detached first, so only the new view drives the
+                // control, and assigning the same view again keeps one set of handlers.
+                if (SourceView != null)
+                {
+                    SourceView.MouseMove -= new System.Windows.Forms.MouseEventHandler(sourceView_MouseMove);
+                    SourceView.MouseDown -= new System.Windows.Forms.MouseEventHandler(sourceView_MouseDown);
+                    SourceView.MouseUp -= new System.Windows.Forms.MouseEventHandler(sourceView_MouseUp);
+                    SourceView.Invalidated -= new System.Windows.Forms.InvalidateEventHandler(sourceView_Invalidated);
+                }
                 if (value != null)
                 {
                     value.MouseMove += new System.Windows.Forms.MouseEventHandler(sourceView_MouseMove);
@@ -77,20 +84,8 @@ namespace ImageGear.WPF
                     value.Invalidated += new System.Windows.Forms.InvalidateEventHandler(sourceView_Invalidated);
                     UpdateView();
                 }
-                else
-                {
-                    // Handlers are detached only when null is assigned; replacing one view with
-                    // another leaves the old view's handlers attached.
-                    if (SourceView != null)
-                    {
-                        SourceView.MouseMove -= new System.Windows.Forms.MouseEventHandler(sourceView_MouseMove);
-                        SourceView.MouseDown -= new System.Windows.Forms.MouseEventHandler(sourceView_MouseDown);
-                        SourceView.MouseUp -= new System.Windows.Forms.MouseEventHandler(sourceView_MouseUp);
-                        SourceView.Invalidated -= new System.Windows.Forms.InvalidateEventHandler(sourceView_Invalidated);
-                    }
-                }
-                // The value is stored last, so in the null branch SourceView still returns the old
-                // view while its handlers are removed.
+                // The value is stored last, so SourceView still returns the old view while its
+                // handlers are removed.
                 SetValue(SourceViewProperty, value);
             }
         }
@@ -240,6 +235,10 @@ namespace ImageGear.WPF
         /// <param name="Y">Y position of mouse.</param>
         private void Pan(int X, int Y)
         {
+            // With no source view there is nothing to pan.
+            if (SourceView == null)
+                return;
+
             // change mouse click coordinates in DestinationView to SourceView's logical coords
             ImGearPoint[] point = new ImGearPoint[1];
             // The clicked destination view point is turned into image logical coordinates, which

@@ -438,9 +438,9 @@ namespace ImageGear.WPF
         private ThumbnailDragHandler _thumbnailDragDrop = new ThumbnailDragHandler();
         /// <summary>
         /// Counts files posted to the UI thread but not yet added. The scanning thread writes it,
-        /// and the dispatcher callbacks decrement it.
+        /// and the dispatcher callbacks decrement it, each atomically.
         /// </summary>
-        private volatile int _threadCountLoading = 0;
+        private int _threadCountLoading = 0;
         private delegate void DirectoryWorker(object obj);
         #endregion
 
@@ -1172,9 +1172,13 @@ namespace ImageGear.WPF
                 return;
             }
             
-            // Only the file-drop format is read here. Each entry is passed through `DetectFile`,
-            // and unrecognised files are skipped.
+            // Only the file-drop format is read here, so a drop without it adds nothing. Each
+            // entry is passed through `DetectFile`, and unrecognised files are skipped.
             var dataObject = e.Data.GetData(DataFormats.FileDrop) as Array;
+            if (dataObject == null)
+            {
+                return;
+            }
             foreach (Object obj in dataObject)
             {
                 string fileName = obj.ToString();
@@ -1257,6 +1261,9 @@ namespace ImageGear.WPF
                 _magnifierForm.MouseMove += new MouseEventHandler(magnifierForm_MouseMove);
                 _magnifierForm.MouseDown += new MouseButtonEventHandler(magnifierForm_MouseDown);
                 _magnifierForm.MouseLeave += new MouseEventHandler(magnifierForm_MouseMove);
+                // The control's own handler is attached once, by the constructor; removing it
+                // before adding keeps it at one.
+                this.MouseMove -= new MouseEventHandler(ImGearThumbnailCtl_MouseMove);
                 this.MouseMove += new MouseEventHandler(ImGearThumbnailCtl_MouseMove);
                 _magnifierForm.CaptureMouse();
                 // The magnifier size is the image area times the zoom. With defaults, 92 × 52 at
@@ -1489,8 +1496,7 @@ namespace ImageGear.WPF
             // The counter is decremented here on the UI thread and was incremented by the scanning
             // thread before each post. When it reaches zero, every file queued so far has been
             // added, so the sort runs once rather than after every file.
-            int i = this._threadCountLoading - 1;
-            this._threadCountLoading = i;
+            int i = System.Threading.Interlocked.Decrement(ref this._threadCountLoading);
             if (i == 0)
             {
                 ApplySort(this.Sort);
@@ -1538,7 +1544,7 @@ namespace ImageGear.WPF
                                 {
                                     // The count goes up before the post, so the UI-side decrement
                                     // for this file can never run before its own increment.
-                                    _threadCountLoading++;
+                                    System.Threading.Interlocked.Increment(ref _threadCountLoading);
                                     
                                     // Each detected file is handed to the UI thread because the
                                     // collection feeds the displayed list. Background priority
@@ -1699,34 +1705,41 @@ namespace ImageGear.WPF
 
         /// <summary>
         /// Returns a selection only when detection succeeds with a format other than `None`.
-        /// Otherwise it returns null. The stream is opened outside the try, so a failure to open
-        /// the file reaches the caller.
+        /// Otherwise it returns null, as it does for a path that cannot be opened, such as a folder
+        /// or a locked file.
         /// </summary>
         private ImGearLoadingSelection DetectFile(string filename){
-            using (var fs = new ImGearLocalFile(filename).OpenToRead())
+            try
             {
+                using (var fs = new ImGearLocalFile(filename).OpenToRead())
+                {
                 
-                IImGearFormat format = null;
-                try
-                {
-                    // A detection exception is treated as an unrecognised file, not as an error.
-                    format = ImGearFileFormats.Detect(fs);
-                }
-                catch
-                {
-                    format = null;
-                    return null;
-                }
-
-                if (format != null)
-                {
-                    if (format.ID != ImGearFormats.None)
+                    IImGearFormat format = null;
+                    try
                     {
-                        // A new `ImGearLocalFile` is created for the selection, so the stream
-                        // opened here is not kept past the using block.
-                        return new ImGearLoadingSelection(new ImGearLocalFile(filename), format.ID);
+                        // A detection exception is treated as an unrecognised file, not as an error.
+                        format = ImGearFileFormats.Detect(fs);
+                    }
+                    catch
+                    {
+                        format = null;
+                        return null;
+                    }
+
+                    if (format != null)
+                    {
+                        if (format.ID != ImGearFormats.None)
+                        {
+                            // A new `ImGearLocalFile` is created for the selection, so the stream
+                            // opened here is not kept past the using block.
+                            return new ImGearLoadingSelection(new ImGearLocalFile(filename), format.ID);
+                        }
                     }
                 }
+            }
+            catch
+            {
+                return null;
             }
             return null;
         }

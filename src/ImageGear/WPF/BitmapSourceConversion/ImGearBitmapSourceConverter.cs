@@ -322,8 +322,10 @@ namespace ImageGear.WPF.BitmapSourceConversion
 			System.Drawing.Color drawingColor = System.Drawing.Color.Empty;
 			drawingColor = System.Drawing.Color.FromArgb(color.A, color.R, color.G, color.B);
 			Bitmap bitmap = ImGearBitmapSourceConverter.CreateThumbnailBitmap(page, thumbnailWidth, thumbnailHeight, drawingColor, ppmX, ppmY, interpolation);
+			// The BitmapSource holds its own copy of the pixels, so the bitmap is disposed.
 			if (bitmap != null)
-				return BitmapSourceFromBitmap(bitmap);
+				using (bitmap)
+					return BitmapSourceFromBitmap(bitmap);
 			return null;
 		}
 

@@ -217,9 +217,13 @@ namespace ImageGear.WPF.MetadataProcessing
         ///</param>
 		public void Write(BitmapMetadata bitmapMetadata, string fullpath, string metadatatype, ImGearMetadataTree imageGearMetadata)
 		{
-			// Only this metadata type flattens the grouped IPTC subtrees back before writing.
+			// Only this metadata type flattens the grouped IPTC subtrees back before writing. It
+			// flattens a copy, so the caller's tree can be written again.
 			if (metadatatype.CompareTo(StringTable.GetString(1120687523)) == 0)
+			{
+				imageGearMetadata = (ImGearMetadataTree)imageGearMetadata.Clone();
 				SortExifBack(imageGearMetadata);
+			}
 
 			foreach (ImGearMetadataNode imageGearNode in imageGearMetadata.Children)
 			{
@@ -255,9 +259,9 @@ namespace ImageGear.WPF.MetadataProcessing
 					}
 					catch (Exception)
 					{
-						// On a failed write the query is set to null instead of leaving the
-						// exception to escape.
-						bitmapMetadata.SetQuery(path, null);
+						// On a failed write the query is removed instead of leaving the exception
+						// to escape.
+						bitmapMetadata.RemoveQuery(path);
 					}
 				}
 			}

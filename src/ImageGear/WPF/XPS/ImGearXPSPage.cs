@@ -307,8 +307,8 @@ namespace ImageGear.WPF.XPS
                 tg.Children.Add(new TranslateTransform(0, this.DocumentPage.Size.Width));
             }
 
-            // This changes the shared FixedPage itself, so every holder of the same visual sees
-            // the new transform.
+            // This changes the page's FixedPage itself. A clone has a FixedPage of its own, which
+            // shows this one through a brush.
             xpsPage.RenderTransform = tg;
         }        
         
@@ -319,10 +319,10 @@ namespace ImageGear.WPF.XPS
         internal override void RenderPage(BitmapTarget infoForModify)
         {
             // Dividing by 39.37 (inches per metre) turns the per-metre input into the per-inch DPI
-            // that RenderTargetBitmap takes; 3780 gives (3780 - 0.5) / 39.37, which truncates to
-            // 95. Inputs below about 39.9 give 0.
-            int dstBufferPpmX = (int)((infoForModify.PixelsPerX - 0.5)/39.37);//pixel per meter
-            int dstBufferPpmY = (int)((infoForModify.PixelsPerY - 0.5)/39.37);
+            // that RenderTargetBitmap takes, rounded to the nearest whole DPI: 3780 gives 96.
+            // Inputs below about 19.7 give 0.
+            int dstBufferPpmX = (int)(infoForModify.PixelsPerX / 39.37 + 0.5);//pixel per meter
+            int dstBufferPpmY = (int)(infoForModify.PixelsPerY / 39.37 + 0.5);
 
             RenderTargetBitmap targetBitmap =
                 new RenderTargetBitmap(infoForModify.SrcBufferCX, infoForModify.SrcBufferCY,
@@ -495,9 +495,27 @@ namespace ImageGear.WPF.XPS
 		// [C#]
         public override ImGearPage Clone()
         {
-            // The clone shares the same FixedPage visual with the original, so transform changes
-            // made through one affect the other.
-            ImGearXPSPage imgearXPSPage = new ImGearXPSPage((FixedPage)DocumentPage.Visual, DocumentPage.Size);
+            // The clone shows the page through a brush on a FixedPage of its own, so rotating or
+            // cropping the clone changes only its own visual's transform, not the original's.
+            Size pageSize = DocumentPage.Size;
+            VisualBrush brush = new VisualBrush(DocumentPage.Visual);
+            brush.ViewboxUnits = BrushMappingMode.Absolute;
+            brush.Viewbox = new Rect(pageSize);
+            System.Windows.Shapes.Rectangle rectangle = new System.Windows.Shapes.Rectangle();
+            rectangle.Width = pageSize.Width;
+            rectangle.Height = pageSize.Height;
+            rectangle.Fill = brush;
+
+            FixedPage fixedPage = new FixedPage();
+            fixedPage.Width = pageSize.Width;
+            fixedPage.Height = pageSize.Height;
+            fixedPage.Children.Add(rectangle);
+            // Laid out at its size, as pages made in code are before they render or save.
+            fixedPage.Measure(pageSize);
+            fixedPage.Arrange(new Rect(pageSize));
+            fixedPage.UpdateLayout();
+
+            ImGearXPSPage imgearXPSPage = new ImGearXPSPage(fixedPage, pageSize);
             return imgearXPSPage;
         }
     }
