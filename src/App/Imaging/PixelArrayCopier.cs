@@ -6,16 +6,16 @@ namespace App.Imaging
 {
     internal sealed class PixelArrayCopier : PixelConverter
     {
-        private uint _bytesPerPixel;
+        private uint _bitsPerPixel;
 
 		// [Visual Basic]
-		// Public Sub New(cx As UInteger, bpp As UInteger)
+		// Public Sub New(channelCount As UInteger, bitDepth As UInteger)
 		// [C#]
-        public PixelArrayCopier(uint cx, uint bpp)
+        public PixelArrayCopier(uint channelCount, uint bitDepth)
         {
-            // The value is the product of width and bytes per pixel, so it holds the row length in
-            // bytes.
-            this._bytesPerPixel = cx * bpp;
+            // The value is the product of channel count and depth, so it holds the bits per
+            // pixel.
+            this._bitsPerPixel = channelCount * bitDepth;
         }
 
 		// [Visual Basic]
@@ -26,12 +26,12 @@ namespace App.Imaging
         }
 
 		// [Visual Basic]
-		// Public Overrides Sub ConvertPixels(rSrc As ImGearPixelArray, rDstBuffer As ImGearPixelArray, alpha As UInteger)
+		// Public Overrides Sub ConvertPixels(rSrc As ImGearPixelArray, rDstBuffer As ImGearPixelArray, width As UInteger)
 		// [C#]
-        public override void ConvertPixels(ImGearPixelArray rSrc, ImGearPixelArray rDstBuffer, uint alpha)
+        public override void ConvertPixels(ImGearPixelArray rSrc, ImGearPixelArray rDstBuffer, uint width)
         {
             // The whole source array is copied from index 0 onward, so the destination must be at
-            // least as long; alpha is not used.
+            // least as long; width is not used.
             rSrc.Data.CopyTo(rDstBuffer.Data, 0);
         }
     }

@@ -48,11 +48,9 @@ namespace App.Imaging
         /// bits, padded to 256, giving 32 bytes. The product is unsigned and can wrap for very
         /// large widths.
         /// </summary>
-        internal static uint ComputeStride(uint width, uint bitsPerPixel)
+        internal static uint ComputeStride(uint bitsPerPixel, uint width)
         {
-            uint num = bitsPerPixel * width;
-            uint num2 = (num + 31u) & 0xFFFFFFE0;
-            return num2 >> 3;
+            return ((bitsPerPixel * width + 31u) & 0xFFFFFFE0) >> 3;
         }
 
         private static ConversionMode GetConversionMode(PixelFormat format)

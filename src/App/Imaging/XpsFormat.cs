@@ -33,9 +33,7 @@ namespace App.Imaging
 
         public override SaveOptionsBase CreateSaveOptions()
         {
-            XpsSaveParameters New = XpsSaveParameters.FromFormatParameters(m_Parameters);
-
-            return New;
+            return XpsSaveParameters.FromFormatParameters(m_Parameters);
         }
 
         ~XpsFormat()
@@ -93,9 +91,7 @@ namespace App.Imaging
         /// <returns>Number of pages.</returns>
         public override int GetPageCount(Storage.ImageStream stream, SaveOptionsBase parameters) 
         {
-            int count = 0;
-            count = ImageGear.WPF.XPS.ImGearXPSDocument.GetPageCount(stream.GetStream());
-            return count;
+            return ImageGear.WPF.XPS.ImGearXPSDocument.GetPageCount(stream.GetStream());
         }
 
         public override ImageGear.Core.ImGearRasterPage ReadRasterPage(Storage.ImageStream stream, int pageIndex, ReadOptions options, SaveOptionsBase parameters)
@@ -128,9 +124,7 @@ namespace App.Imaging
 
         public override ImageGear.Core.ImGearDocument OpenDocument(Storage.ImageStream stream, int firstPage, int pageCount, ReadOptions options, SaveOptionsBase parameters)
         {
-            ImageGear.WPF.XPS.ImGearXPSDocument New = null;
-            New = new ImageGear.WPF.XPS.ImGearXPSDocument(stream.GetStream(), firstPage, pageCount);
-            return New;
+            return new ImageGear.WPF.XPS.ImGearXPSDocument(stream.GetStream(), firstPage, pageCount);
         }
 
         public override bool CanSavePage(ImageGear.Core.ImGearPage page, ImageGear.Formats.ImGearCompressions compression, ImageGear.Formats.ImGearSaveOptions saveOptions)

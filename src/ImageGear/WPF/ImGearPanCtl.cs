@@ -32,7 +32,7 @@ namespace ImageGear.WPF
         /// Outline of the source view's visible area, in destination view coordinates, drawn over
         /// the destination image.
         /// </summary>
-        System.Drawing.Rectangle sourceViewwRect = new System.Drawing.Rectangle(0, 0, 0, 0);
+        System.Drawing.Rectangle sourceViewRect = new System.Drawing.Rectangle(0, 0, 0, 0);
 
         /// <summary>
         /// Set on a single-click pan-button press in the source view and cleared on its release;
@@ -314,16 +314,16 @@ namespace ImageGear.WPF
 
         private void DrawPan(object sender, ImGearAfterDrawEventArgs e)
         {
-            // Only sourceViewwRect is drawn; newRec does not reach the drawing calls.
-            System.Drawing.Rectangle newRec = new System.Drawing.Rectangle(sourceViewwRect.Location, sourceViewwRect.Size);
+            // Only sourceViewRect is drawn; newRec does not reach the drawing calls.
+            System.Drawing.Rectangle newRec = new System.Drawing.Rectangle(sourceViewRect.Location, sourceViewRect.Size);
             newRec.Inflate(-1, -1);
 
-            e.graphics.DrawRectangle(System.Drawing.Pens.LightGreen, sourceViewwRect);
+            e.graphics.DrawRectangle(System.Drawing.Pens.LightGreen, sourceViewRect);
 
             newRec.Inflate(-2, -2);
             newRec.Offset(1, 1);
 
-            e.graphics.DrawRectangle(System.Drawing.Pens.LightGreen, sourceViewwRect);
+            e.graphics.DrawRectangle(System.Drawing.Pens.LightGreen, sourceViewRect);
         }
 
         /// <summary>
@@ -411,9 +411,9 @@ namespace ImageGear.WPF
             System.Drawing.Rectangle newRect = new System.Drawing.Rectangle(start, new System.Drawing.Size(end.X - start.X, end.Y - start.Y));
             // Both the old and new outlines are invalidated so the previous outline is erased;
             // Update repaints at once instead of waiting for the message loop.
-            DestinationView.Invalidate(sourceViewwRect);
-            sourceViewwRect = newRect;
-            DestinationView.Invalidate(sourceViewwRect);
+            DestinationView.Invalidate(sourceViewRect);
+            sourceViewRect = newRect;
+            DestinationView.Invalidate(sourceViewRect);
             DestinationView.Update();
         }
 

@@ -522,8 +522,8 @@ namespace ImageGear.WPF
         /// </summary>
         private static bool IsValidZoomFactor(object value)
         {
-            double integer = (double)value;
-            return integer >= 1 && integer <= 50;
+            double zoomFactor = (double)value;
+            return zoomFactor >= 1 && zoomFactor <= 50;
         }
         
         [Category("Items"), ImGearFilter("Default")]
@@ -1081,7 +1081,7 @@ namespace ImageGear.WPF
                 return;
             }
 
-            ImGearThumbnailItem selectedItem = this.FindThumbnailFromMouseEvenArgs(e);
+            ImGearThumbnailItem selectedItem = this.FindThumbnailFromMouseEventArgs(e);
             // Mark this event as handled when an already selected item is clicked,
             // so the current selection is kept for a drag and drop operation.
             if (selectedItem != null && selectedItem.Selected)
@@ -1188,7 +1188,7 @@ namespace ImageGear.WPF
                 ImGearLoadingSelection selection = DetectFile(fileName);
                 if (selection != null)
                 {
-                    AppendFileTOList(selection);
+                    AppendFileToList(selection);
                 }
                 //Determine semantics
                 if ((e.KeyStates & DragDropKeyStates.ControlKey) == DragDropKeyStates.ControlKey)
@@ -1243,7 +1243,7 @@ namespace ImageGear.WPF
         {
             if (ShowMagnify)
             {
-                ImGearThumbnailItem item = FindThumbnailFromMouseEvenArgs(e);
+                ImGearThumbnailItem item = FindThumbnailFromMouseEventArgs(e);
                 if (item == null)
                 {
                     return;
@@ -1322,7 +1322,7 @@ namespace ImageGear.WPF
         /// Only left double clicks on a thumbnail raise `ItemDoubleClicked`.
         /// </summary>
         private void ImGearThumbnailCtl_MouseDoubleClick(object sender, MouseButtonEventArgs e){
-            ImGearThumbnailItem item = FindThumbnailFromMouseEvenArgs(e);
+            ImGearThumbnailItem item = FindThumbnailFromMouseEventArgs(e);
             if (item == null)
             {
                 return;
@@ -1339,7 +1339,7 @@ namespace ImageGear.WPF
         /// </summary>
         private void ImGearThumbnailCtl_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            ImGearThumbnailItem item = FindThumbnailFromMouseEvenArgs(e);
+            ImGearThumbnailItem item = FindThumbnailFromMouseEventArgs(e);
             if (item == null)
             {
                 return;
@@ -1352,7 +1352,7 @@ namespace ImageGear.WPF
         /// items panel yet, when the hit lands outside any `ListBoxItem`, or when it lands on a
         /// non-visual element.
         /// </summary>
-        private ImGearThumbnailItem FindThumbnailFromMouseEvenArgs(MouseButtonEventArgs mouse)
+        private ImGearThumbnailItem FindThumbnailFromMouseEventArgs(MouseButtonEventArgs mouse)
         {
             DependencyObject obj = this;
 
@@ -1492,7 +1492,7 @@ namespace ImageGear.WPF
                 return null;
             }
             ImageGear.Windows.Forms.ImGearLoadingSelection selection = (ImGearLoadingSelection) obj;
-            AppendFileTOList(selection);
+            AppendFileToList(selection);
             // The counter is decremented here on the UI thread and was incremented by the scanning
             // thread before each post. When it reaches zero, every file queued so far has been
             // added, so the sort runs once rather than after every file.
@@ -1509,10 +1509,10 @@ namespace ImageGear.WPF
         /// </summary>
         private void AppendDirectoryToUIThread(object obj){
             string[] args = (string[])obj;
-            RecursiveDirectory((string)args[0], (string)args[1]);
+            ScanDirectory(args[0], args[1]);
         }
 
-        private void RecursiveDirectory(string directory, string filters){
+        private void ScanDirectory(string directory, string filters){
             // Any exception during the scan, such as a missing directory or denied access, ends
             // the scan silently. Files already queued are still added, and the final sort is not
             // posted.
@@ -1524,8 +1524,8 @@ namespace ImageGear.WPF
                 // twice.
                 if (di != null && filters != null && filters.Length > 0)
                 {
-                    char[] delimeters = { ';', ',' };
-                    string[] filterList = filters.Split(delimeters);
+                    char[] delimiters = { ';', ',' };
+                    string[] filterList = filters.Split(delimiters);
 
                     for (int i = 0; i < filterList.Length; i++)
                     {
@@ -1587,7 +1587,7 @@ namespace ImageGear.WPF
                 string pageName = name + "Page" + pageIndex.ToString();
                 // -1 is passed for the page index, so the index used for the name is not forwarded
                 // to the item.
-                AppendPageAndFileToUIThread(null, documentToAppend.Pages[pageIndex], pageName, -1, -1, ImageGear.Formats.ImGearFormats.None);
+                AppendPage(null, documentToAppend.Pages[pageIndex], pageName, -1, -1, ImageGear.Formats.ImGearFormats.None);
             }
             this.ApplySort(this.Sort);
         }
@@ -1596,7 +1596,7 @@ namespace ImageGear.WPF
         /// Shared path for adding an in-memory page. The page index and page count are -1 for pages
         /// that do not come from a file.
         /// </summary>
-        private void AppendPageAndFileToUIThread(ImageGear.Windows.Forms.ImGearLoadingSelection selection, ImageGear.Core.ImGearPage page, string path, int pageIndex, int pageCount, ImageGear.Formats.ImGearFormats format){
+        private void AppendPage(ImageGear.Windows.Forms.ImGearLoadingSelection selection, ImageGear.Core.ImGearPage page, string path, int pageIndex, int pageCount, ImageGear.Formats.ImGearFormats format){
             
             // `Skip` on `BeforeLoad` cancels before the item exists, so `AfterCreate` is not
             // raised for it.
@@ -1627,7 +1627,7 @@ namespace ImageGear.WPF
         /// exception, including a file that is not an `ImGearLocalFile`, is swallowed, so a failing
         /// file simply adds nothing or stops partway.
         /// </summary>
-        private void AppendFileTOList(ImageGear.Windows.Forms.ImGearLoadingSelection selection)
+        private void AppendFileToList(ImageGear.Windows.Forms.ImGearLoadingSelection selection)
         {
             
             try
@@ -1746,12 +1746,12 @@ namespace ImageGear.WPF
 
         /// <summary>
         /// The file is added synchronously on the calling thread and then sorted. Errors inside
-        /// `AppendFileTOList` are swallowed.
+        /// `AppendFileToList` are swallowed.
         /// </summary>
         [Description]
         public void FileAppend(ImageGear.Windows.Forms.ImGearLoadingSelection selection)
         {
-            AppendFileTOList(selection);
+            AppendFileToList(selection);
             ApplySort(this.Sort);
         }
 
@@ -1763,7 +1763,7 @@ namespace ImageGear.WPF
         {
             if (pageToAppend != null)
             {
-                AppendPageAndFileToUIThread(null, pageToAppend, name, -1, -1, ImageGear.Formats.ImGearFormats.None);
+                AppendPage(null, pageToAppend, name, -1, -1, ImageGear.Formats.ImGearFormats.None);
             }
             ApplySort(this.Sort);
         }

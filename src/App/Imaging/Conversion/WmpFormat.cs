@@ -98,8 +98,8 @@ namespace App.Imaging.Conversion
 			try
 			{
 				byte[] signature = new byte[4];
-				int readedBytes = stream.Read(signature, 0, 4);
-				if (readedBytes == 4)
+				int bytesRead = stream.Read(signature, 0, 4);
+				if (bytesRead == 4)
 				{
 					int MM_Or_II_Signature =  ImGearFormatUtils.LoadInt32( signature, 0, ByteOrder.BigEndian);
 					if (MM_Or_II_Signature == 1229569025)

@@ -34,25 +34,25 @@ namespace ImageGear.WPF.MetadataProcessing
 				SetMetadataFromPath(bitmapMetadata, s, imageGearMetadata);
 
             if (bitmapMetadata.Format.CompareTo(StringTable.GetString(1120687521)) == 0)
-                SortExif(imageGearMetadata);
+                GroupIptcRecords(imageGearMetadata);
 		}
 
-		private void SetMetadataFromPath(BitmapMetadata baseMetadata, string path2, ImGearMetadataTree metadataTree)
+		private void SetMetadataFromPath(BitmapMetadata baseMetadata, string path, ImGearMetadataTree metadataTree)
 		{
-			object o = baseMetadata.GetQuery(path2);
+			object o = baseMetadata.GetQuery(path);
 			if (o == null)
 				return;
-			MetadataEntry entry = FindEntry(baseMetadata.Format, path2);
+			MetadataEntry entry = FindEntry(baseMetadata.Format, path);
 			int tag = 0;
 			if (entry == null)
 			{
 				// With no matching entry, a path of this form is rewritten into a plain integer
 				// and used as the tag; int.Parse throws if the result is not numeric.
-				if (path2.Contains(StringTable.GetString(1120687520)))
+				if (path.Contains(StringTable.GetString(1120687520)))
 				{
-                    path2 = path2.Replace(StringTable.GetString(1120687521), StringTable.GetString(1120687523));
-                    path2 = path2.Replace(StringTable.GetString(1120687522), StringTable.GetString(1120687520));
-                    tag = int.Parse(path2);
+                    path = path.Replace(StringTable.GetString(1120687521), StringTable.GetString(1120687523));
+                    path = path.Replace(StringTable.GetString(1120687522), StringTable.GetString(1120687520));
+                    tag = int.Parse(path);
 				}
 			}
 
@@ -89,20 +89,20 @@ namespace ImageGear.WPF.MetadataProcessing
 		/// Regroups the flat top-level nodes into IPTC subtrees keyed by record number, converting
 		/// the application record's tag 0 from bytes to a short.
 		/// </summary>
-		private void SortExif(ImGearMetadataTree metadataTree)
+		private void GroupIptcRecords(ImGearMetadataTree metadataTree)
 		{
 			ImGearMetadataTree tempMeta = new ImGearMetadataTree(ImGearMetadataFormats.Unknown, 0);
 			foreach (ImGearMetadataNode node in metadataTree.Children)
 			{
 				//Top level nodes are what we have to worry about
-				int num = (int)GetImageGearFormat(node.Format);
+				int record = (int)GetIptcRecord(node.Format);
 				ImGearMetadataTree rootNode = null;
 				// Groups nodes under one IPTC subtree per record number, so nodes of the same
 				// record share a root in the order first seen.
-				rootNode = (ImGearMetadataTree)tempMeta.Children.LookUp(num);
+				rootNode = (ImGearMetadataTree)tempMeta.Children.LookUp(record);
 				if (rootNode == null)
 				{
-					rootNode = new ImGearMetadataTree(ImGearMetadataFormats.IPTC, num);
+					rootNode = new ImGearMetadataTree(ImGearMetadataFormats.IPTC, record);
 					tempMeta.Children.Add(rootNode);
 				}
 
@@ -135,9 +135,9 @@ namespace ImageGear.WPF.MetadataProcessing
 				metadataTree.Children.Add(transferNode);
 			}
 		}
-		private ImGearIPTCRecordTags GetImageGearFormat(ImGearMetadataFormats ImageGearCode)
+		private ImGearIPTCRecordTags GetIptcRecord(ImGearMetadataFormats format)
 		{
-			switch (ImageGearCode)
+			switch (format)
 			{
 				case ImGearMetadataFormats.IPTCEnvelope:
 					return ImGearIPTCRecordTags.Envelope;
@@ -157,7 +157,7 @@ namespace ImageGear.WPF.MetadataProcessing
 
 		}
 
-		private void SortExifBack(ImGearMetadataTree metadataTree)
+		private void UngroupIptcRecords(ImGearMetadataTree metadataTree)
 		{
 			ImGearMetadataTree tempMeta = new ImGearMetadataTree(ImGearMetadataFormats.Unknown, 0);
 			foreach (ImGearMetadataNode node in metadataTree.Children)
@@ -222,7 +222,7 @@ namespace ImageGear.WPF.MetadataProcessing
 			if (metadatatype.CompareTo(StringTable.GetString(1120687523)) == 0)
 			{
 				imageGearMetadata = (ImGearMetadataTree)imageGearMetadata.Clone();
-				SortExifBack(imageGearMetadata);
+				UngroupIptcRecords(imageGearMetadata);
 			}
 
 			foreach (ImGearMetadataNode imageGearNode in imageGearMetadata.Children)
