@@ -13,21 +13,21 @@ namespace App.Imaging
         /// The fields are static but not readonly, so any code in the assembly can reassign one,
         /// and every later comparison against that field then sees the new key.
         /// </summary>
-        internal static ColorSpaceKey Space3Layout1Depth1 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 1);
-        internal static ColorSpaceKey Space3Layout1Depth2 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 2);
-        internal static ColorSpaceKey Space3Layout1Depth4 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 4);
-        internal static ColorSpaceKey Space3Layout1Depth8 = new ColorSpaceKey((ImGearColorSpaceIDs)3, 1, 8);
-        internal static ColorSpaceKey Space2Layout1Depth1 = new ColorSpaceKey((ImGearColorSpaceIDs)2, 1, 1);
-        internal static ColorSpaceKey Space2Layout1Depth2 = new ColorSpaceKey((ImGearColorSpaceIDs)2, 1, 2);
-        internal static ColorSpaceKey Space2Layout1Depth4 = new ColorSpaceKey((ImGearColorSpaceIDs)2, 1, 4);
-        internal static ColorSpaceKey Space2Layout1Depth8 = new ColorSpaceKey((ImGearColorSpaceIDs)2, 1, 8);
-        internal static ColorSpaceKey Space2Layout1Depth16 = new ColorSpaceKey((ImGearColorSpaceIDs)2, 1, 16);
+        internal static ColorSpaceKey Space3Layout1Depth1 = new ColorSpaceKey(ImGearColorSpaceIDs.IP, 1, 1);
+        internal static ColorSpaceKey Space3Layout1Depth2 = new ColorSpaceKey(ImGearColorSpaceIDs.IP, 1, 2);
+        internal static ColorSpaceKey Space3Layout1Depth4 = new ColorSpaceKey(ImGearColorSpaceIDs.IP, 1, 4);
+        internal static ColorSpaceKey Space3Layout1Depth8 = new ColorSpaceKey(ImGearColorSpaceIDs.IP, 1, 8);
+        internal static ColorSpaceKey Space2Layout1Depth1 = new ColorSpaceKey(ImGearColorSpaceIDs.I, 1, 1);
+        internal static ColorSpaceKey Space2Layout1Depth2 = new ColorSpaceKey(ImGearColorSpaceIDs.I, 1, 2);
+        internal static ColorSpaceKey Space2Layout1Depth4 = new ColorSpaceKey(ImGearColorSpaceIDs.I, 1, 4);
+        internal static ColorSpaceKey Space2Layout1Depth8 = new ColorSpaceKey(ImGearColorSpaceIDs.I, 1, 8);
+        internal static ColorSpaceKey Space2Layout1Depth16 = new ColorSpaceKey(ImGearColorSpaceIDs.I, 1, 16);
         /// <summary>
         /// From here each colour space gets one key for depth 8 and one for depth 16, with the
         /// layout value unchanged between the pair.
         /// </summary>
-        internal static ColorSpaceKey Space1Layout3Depth8 = new ColorSpaceKey((ImGearColorSpaceIDs)1, 3, 8);
-        internal static ColorSpaceKey Space1Layout3Depth16 = new ColorSpaceKey((ImGearColorSpaceIDs)1, 3, 16);
+        internal static ColorSpaceKey Space1Layout3Depth8 = new ColorSpaceKey(ImGearColorSpaceIDs.RGB, 3, 8);
+        internal static ColorSpaceKey Space1Layout3Depth16 = new ColorSpaceKey(ImGearColorSpaceIDs.RGB, 3, 16);
         internal static ColorSpaceKey Space257Layout4Depth8 = new ColorSpaceKey((ImGearColorSpaceIDs)257, 4, 8);
         internal static ColorSpaceKey Space257Layout4Depth16 = new ColorSpaceKey((ImGearColorSpaceIDs)257, 4, 16);
         internal static ColorSpaceKey Space513Layout4Depth8 = new ColorSpaceKey((ImGearColorSpaceIDs)513, 4, 8);

@@ -10,8 +10,8 @@ namespace App.Imaging
 	sealed class MetadataTagTables
 	{
 		/// <summary>
-		/// These format values are written as cast integers, not enum member names. C# accepts any
-		/// int cast to an enum in a constant, so a mistyped number still compiles, and the only
+		/// Formats with no ImGearMetadataFormats member are written as cast integers. C# accepts
+		/// any int cast to an enum in a constant, so a mistyped number still compiles, and the only
 		/// sign is entries carrying a format that matches nothing. The values stay right only while
 		/// they equal the library's own ImGearMetadataFormats values. Being private const, they are
 		/// folded into the initializers below at compile time and are visible only inside this
@@ -23,7 +23,7 @@ namespace App.Imaging
 		/// PhotoshopTags also uses HDPhotoImageFormat.
 		/// </summary>
 		private const ImGearMetadataFormats HDPhotoImageFormat = (ImGearMetadataFormats)50;
-		private const ImGearMetadataFormats XpsFormat = (ImGearMetadataFormats)63;
+		private const ImGearMetadataFormats XpsFormat = ImGearMetadataFormats.XPS;
 		/// <summary>
 		/// ExifFormat is used only by ExifTags, ExifGpsFormat only by ExifGPSTags and
 		/// ExifInteropFormat only by ExifInteropTags. These three are consecutive, but nothing in
@@ -37,11 +37,11 @@ namespace App.Imaging
 		/// A format cannot be derived by adding an offset to IimEnvelopeFormat; each table names
 		/// its constant directly.
 		/// </summary>
-		private const ImGearMetadataFormats IimEnvelopeFormat = (ImGearMetadataFormats)1108;
-		private const ImGearMetadataFormats IimApplicationFormat = (ImGearMetadataFormats)1109;
-		private const ImGearMetadataFormats IimPreObjectFormat = (ImGearMetadataFormats)1111;
-		private const ImGearMetadataFormats IimObjectFormat = (ImGearMetadataFormats)1112;
-		private const ImGearMetadataFormats IimPostObjectFormat = (ImGearMetadataFormats)1113;
+		private const ImGearMetadataFormats IimEnvelopeFormat = ImGearMetadataFormats.IPTCEnvelope;
+		private const ImGearMetadataFormats IimApplicationFormat = ImGearMetadataFormats.IPTCApplication;
+		private const ImGearMetadataFormats IimPreObjectFormat = ImGearMetadataFormats.IPTCPreObjectData;
+		private const ImGearMetadataFormats IimObjectFormat = ImGearMetadataFormats.IPTCObjectData;
+		private const ImGearMetadataFormats IimPostObjectFormat = ImGearMetadataFormats.IPTCPostObjectData;
 		/// <summary>
 		/// PhotoshopFormat is used only by the first two PhotoshopTags entries, and XpsFormat only
 		/// by XPSTags.

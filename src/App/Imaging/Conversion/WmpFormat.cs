@@ -313,7 +313,7 @@ namespace App.Imaging.Conversion
 			// overwritten below. If the stream cannot be decoded, for example when it is empty,
 			// the failure is swallowed and currentFrame stays 0, so the save goes ahead as if
 			// there were no existing pages.
-			if (mode != (ImGearSavingModes)0)
+			if (mode != ImGearSavingModes.OVERWRITE)
 			{
 				try
 				{
@@ -339,22 +339,22 @@ namespace App.Imaging.Conversion
 				// Mode 3 replaces an existing page, so the index must address one of the frames
 				// copied above. With 3 existing frames, indexes 0 to 2 are accepted and 3 or -1
 				// raise error 16.
-				case (ImGearSavingModes)3:
+				case ImGearSavingModes.REPLACE:
 					if (insertTo >= currentFrame || insertTo < 0)
 						ImGearException.ThrowError((ImGearErrorCodes)16);
 					encoder.Frames[insertTo] = image;
 					break;
-				case (ImGearSavingModes)1:
+				case ImGearSavingModes.APPEND:
 				// Modes 0 and 1 both append the new frame. In mode 0 no frames were copied, so the
 				// result holds only the new page. insertTo is updated after the add, but nothing
 				// reads it later.
-				case (ImGearSavingModes)0:
+				case ImGearSavingModes.OVERWRITE:
 					encoder.Frames.Add(image);
 					insertTo = encoder.Frames.Count;
 					break;
 				// Mode 2 inserts the page and clamps the index into range instead of failing. With
 				// 3 existing frames, -5 inserts at the front and 9 inserts at the end.
-				case (ImGearSavingModes)2:
+				case ImGearSavingModes.INSERT:
 					if (insertTo < 0)
 						insertTo = 0;
 					if (insertTo > encoder.Frames.Count)
