@@ -78,7 +78,7 @@ namespace App.Imaging
 					return this.compatibilityMap[num].TargetFormat;
 				}
 			}
-			ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687534), new object[0]));
+			ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687534)));
 			// This line is reached only if ThrowError returns; it is there to satisfy the
 			// compiler's return-path check.
 			return PixelFormats.Default;
@@ -101,7 +101,7 @@ namespace App.Imaging
 					// An id of exactly 1024 has no further bits to describe it, so it is rejected.
 					if ((int)result.ColorSpaceId == 1024)
 					{
-						ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687530), new object[0]));
+						ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687530)));
 					}
 					int maxLayout = 0;
 					int num = this.correspondenceMap.Length;
@@ -122,7 +122,7 @@ namespace App.Imaging
 			// or this throws.
 			if (this.FindFormat(result) == PixelFormats.Default)
 			{
-				ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687533), new object[0]));
+				ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687533)));
 			}
 			return result;
 		}
@@ -132,7 +132,7 @@ namespace App.Imaging
 			ColorSpaceKey descriptor = this.FindDescriptor(format);
 			if (descriptor == null)
 			{
-				ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687537), new object[0]));
+				ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687537)));
 			}
 			return descriptor;
 		}
@@ -142,7 +142,7 @@ namespace App.Imaging
 			PixelFormat pixelFormat = this.FindFormat(descriptor);
 			if (pixelFormat == PixelFormats.Default)
 			{
-				ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687532), new object[0]));
+				ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687532)));
 			}
 			return pixelFormat;
 		}

@@ -27,8 +27,8 @@ namespace App.Imaging
         {
             // Both default to 96; save options read them back by name, so the names here must
             // match those looked up in FromFormatParameters.
-            m_Parameters.Add(new ImageGear.Formats.ImGearControlParameter(Conversion.StringTable.GetString(1120687522), (int)96));
-            m_Parameters.Add(new ImageGear.Formats.ImGearControlParameter(Conversion.StringTable.GetString(1120687525), (int)96));
+            m_Parameters.Add(new ImageGear.Formats.ImGearControlParameter(Conversion.StringTable.GetString(1120687522), 96));
+            m_Parameters.Add(new ImageGear.Formats.ImGearControlParameter(Conversion.StringTable.GetString(1120687525), 96));
         }
 
         public override SaveOptionsBase CreateSaveOptions()

@@ -943,10 +943,10 @@ namespace ImageGear.WPF
                                                         (this.TitlesVisibility != Visibility.Collapsed ? this.TitleHeight : 0);
             float imageWidth = this.ItemWidth - 2 * this.Interior - 2 * this.BorderWidth;
 
-            this.SetValue(ImageSizeProperty, new Size((double)imageWidth, (double)imageHeight));
+            this.SetValue(ImageSizeProperty, new Size(imageWidth, imageHeight));
             // The cell size adds the spacing to the item size, so neighbouring items are
             // `XSpacing` and `YSpacing` apart.
-            this.SetValue(CellSizeProperty, new Size((double)(this.ItemWidth + this.XSpacing), (double)(this.ItemHeight + this.YSpacing)));
+            this.SetValue(CellSizeProperty, new Size(this.ItemWidth + this.XSpacing, this.ItemHeight + this.YSpacing));
 
             foreach (ImGearThumbnailItem item in _imageDataItems)
             {
@@ -1268,8 +1268,8 @@ namespace ImageGear.WPF
                 _magnifierForm.CaptureMouse();
                 // The magnifier size is the image area times the zoom. With defaults, 92 × 52 at
                 // 2.5 gives 230 × 130 pixels, truncated to int.
-                _magnifierForm.Child = new ImGearThumbnailMagnifierCtl(item.Page, (int)((double)this.ImageSize.Width * ZoomFactor),
-                    (int)((double)this.ImageSize.Height * ZoomFactor));
+                _magnifierForm.Child = new ImGearThumbnailMagnifierCtl(item.Page, (int)(this.ImageSize.Width * ZoomFactor),
+                    (int)(this.ImageSize.Height * ZoomFactor));
 
                 var zoomPoint = new Point(0, 0);
                 var thumbnailPoint = e.MouseDevice.GetPosition(this);
@@ -1279,13 +1279,13 @@ namespace ImageGear.WPF
                 // Half the magnified size is subtracted so the cursor sits at the popup centre.
                 // With 230 × 130, the top-left corner is 115 and 65 pixels up and left of the
                 // cursor.
-                zoomPoint.X = zoomPoint.X - ((double)this.ImageSize.Width * ZoomFactor) / 2f;
-                zoomPoint.Y = zoomPoint.Y - ((double)this.ImageSize.Height * ZoomFactor) / 2f;
+                zoomPoint.X = zoomPoint.X - (this.ImageSize.Width * ZoomFactor) / 2f;
+                zoomPoint.Y = zoomPoint.Y - (this.ImageSize.Height * ZoomFactor) / 2f;
                 
                 // Despite its name, this is the bottom-right corner. The rectangle spans the whole
                 // magnified area.
-                Point topRightPoint = new Point(zoomPoint.X + (double)this.ImageSize.Width * ZoomFactor, 
-                                                zoomPoint.Y + (double)this.ImageSize.Height * ZoomFactor);
+                Point topRightPoint = new Point(zoomPoint.X + this.ImageSize.Width * ZoomFactor, 
+                                                zoomPoint.Y + this.ImageSize.Height * ZoomFactor);
 
                 _magnifierForm.PlacementRectangle = new System.Windows.Rect(zoomPoint, topRightPoint);
                 _magnifierForm.IsOpen = true;

@@ -177,8 +177,7 @@ namespace App.Imaging.Conversion
 
 		private void ReadMetadata(ImGearMetadataTree target, BitmapMetadata source)
 		{
-			ImGearMetadataTree metadataTarget = target;
-			 CreateMetadataHelper().Read(  (BitmapMetadata)source.GetQuery(StringTable.GetString(1120687537)),  metadataTarget);
+			 CreateMetadataHelper().Read(  (BitmapMetadata)source.GetQuery(StringTable.GetString(1120687537)),  target);
 
 		}
 

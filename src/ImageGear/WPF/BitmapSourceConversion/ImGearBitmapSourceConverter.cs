@@ -210,7 +210,7 @@ namespace ImageGear.WPF.BitmapSourceConversion
 			PixelConverter converter = PixelConverter.CreateConverterForLayout(key, this.Engine);
 			uint stride = PixelConverter.ComputeStride((uint)format.BitsPerPixel, (uint)page.DIB.Width);
 			// The buffer is sized to hold stride times height bytes.
-			System.IO.MemoryStream buffer = new System.IO.MemoryStream((int)((long)((ulong)stride) * page.DIB.Height));
+			System.IO.MemoryStream buffer = new System.IO.MemoryStream((int)((long)stride * page.DIB.Height));
 
 			Storage.ImageStream writer = Storage.ImageStream.FromStream(buffer);
 			int bitDepth = page.DIB.BitDepth;
@@ -220,7 +220,7 @@ namespace ImageGear.WPF.BitmapSourceConversion
 			{
 				bitDepth = 8;
 			}
-			ImGearPixelArray row = new ImGearPixelArray((int)((long)((ulong)(stride * 8)) / bitDepth), page.DIB.ChannelCount, page.DIB.BitsPerChannel);
+			ImGearPixelArray row = new ImGearPixelArray((int)(stride * 8 / bitDepth), page.DIB.ChannelCount, page.DIB.BitsPerChannel);
 			System.TypeCode valueType = System.TypeCode.Byte;
 			for (int y = 0; y < page.DIB.Height; y++)
 			{
