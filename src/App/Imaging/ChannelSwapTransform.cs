@@ -18,10 +18,6 @@ namespace App.Imaging
             this.bitDepth = bitDepth;
         }
 
-        ~ChannelSwapTransform()
-        {
-        }
-
         public override void ConvertPixels(ImGearPixelArray source, ImGearPixelArray destination, uint width)
         {
             // A new buffer is allocated on every call. The swap runs on this copy, and the result

@@ -36,10 +36,6 @@ namespace App.Imaging
             return XpsSaveParameters.FromFormatParameters(m_Parameters);
         }
 
-        ~XpsFormat()
-        {
-        }
-
         public static ImageGear.Formats.IImGearFormat CreateFormat()
         {
             return new XpsFormat();

@@ -18,10 +18,6 @@ namespace App.Imaging.Conversion
             this.bitsPerPixel = bitsPerPixel;
         }
 
-        ~BitPacker()
-        {
-        }
-
         public override void ConvertPixels(ImGearPixelArray source, ImGearPixelArray destination, uint width)
         {
             AllocateBuffers(width);

@@ -18,10 +18,6 @@ namespace App.Imaging.Conversion
             this.bitsPerPixel = bitsPerPixel;
         }
 
-        ~BitUnpacker()
-        {
-        }
-
         public override void ConvertPixels(ImGearPixelArray source, ImGearPixelArray destination, uint width)
         {
             AllocateBuffers(width);

@@ -25,10 +25,6 @@ namespace App.Imaging.Conversion
             this.bitDepth = bitDepth;
         }
 
-        ~PixelReplicator()
-        {
-        }
-
         public override void ConvertPixels(ImGearPixelArray source, ImGearPixelArray destination, uint width)
         {
             AllocateBuffers(width);

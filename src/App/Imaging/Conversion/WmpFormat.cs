@@ -40,10 +40,6 @@ namespace App.Imaging.Conversion
 
 		#region private methods
 
-		~WmpFormat()
-		{
-		}
-
 		private void InitializeInfo()
 		{
 			m_ID = (ImGearFormats)50;
@@ -363,7 +359,7 @@ namespace App.Imaging.Conversion
 					break;
 			}
 			// The whole encoder, holding the copied pages plus the new one, is written from the
-			// start of the stream. The earlier reset at 275 makes the decoder read from offset 0
+			// start of the stream. The earlier reset makes the decoder read from offset 0
 			// as well.
 			stream.Seek(0, SeekMode.Begin);
 			// Saving rewrites the file in full. This is why keeping existing pages needs them
@@ -512,7 +508,7 @@ namespace App.Imaging.Conversion
 
 		/// <summary>
 		/// These fields mirror the encoder properties one to one. Adding an option needs a
-		/// parameter at 64, a read in FromParameters and a line in ApplyTo.
+		/// parameter in InitializeParameters, a read in FromParameters and a line in ApplyTo.
 		/// </summary>
 		internal class WmpOptions : SaveOptionsBase
 		{
