@@ -70,12 +70,12 @@ namespace App.Imaging
 			// Used only when the format has no descriptor. The substitute is a near format that is
 			// supported, for example Bgr32 becomes Rgb24 and the float formats become their 16-bit
 			// equivalents.
-			int num = this.compatibilityMap.Length;
-			while (num-- > 0)
+			int index = this.compatibilityMap.Length;
+			while (index-- > 0)
 			{
-				if (format == this.compatibilityMap[num].SourceFormat)
+				if (format == this.compatibilityMap[index].SourceFormat)
 				{
-					return this.compatibilityMap[num].TargetFormat;
+					return this.compatibilityMap[index].TargetFormat;
 				}
 			}
 			ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687534)));
@@ -104,12 +104,12 @@ namespace App.Imaging
 						ImGearException.ThrowError(ConversionErrorCode, string.Format(StringTable.GetString(1120687530)));
 					}
 					int maxLayout = 0;
-					int num = this.correspondenceMap.Length;
-					while (num-- > 0)
+					int index = this.correspondenceMap.Length;
+					while (index-- > 0)
 					{
-						if ((int)this.correspondenceMap[num].Descriptor.ColorSpaceId == 1024)
+						if ((int)this.correspondenceMap[index].Descriptor.ColorSpaceId == 1024)
 						{
-							maxLayout = Math.Max(maxLayout, this.correspondenceMap[num].Descriptor.layout);
+							maxLayout = Math.Max(maxLayout, this.correspondenceMap[index].Descriptor.layout);
 						}
 					}
 					// The layout is capped at the widest layout that any table entry with id
@@ -150,10 +150,10 @@ namespace App.Imaging
 		public ArrayList GetLayouts()
 		{
 			ArrayList arrayList = new ArrayList();
-			int num = this.correspondenceMap.Length;
-			while (num-- > 0)
+			int index = this.correspondenceMap.Length;
+			while (index-- > 0)
 			{
-				ColorSpaceKey descriptor = this.correspondenceMap[num].Descriptor;
+				ColorSpaceKey descriptor = this.correspondenceMap[index].Descriptor;
 				// The total bits per pixel is depth times layout; for example 8 × 4 gives 32 for
 				// Bgra32. The list is built in reverse table order.
 				arrayList.Add(new ImageLayout(descriptor.ColorSpaceId, descriptor.depth * descriptor.layout, 0, null));
@@ -163,12 +163,12 @@ namespace App.Imaging
 
 		private ColorSpaceKey FindDescriptor(PixelFormat format)
 		{
-			int num = this.correspondenceMap.Length;
-			while (num-- > 0)
+			int index = this.correspondenceMap.Length;
+			while (index-- > 0)
 			{
-				if (format == this.correspondenceMap[num].Format)
+				if (format == this.correspondenceMap[index].Format)
 				{
-					return this.correspondenceMap[num].Descriptor;
+					return this.correspondenceMap[index].Descriptor;
 				}
 			}
 			// When a format is not in the table, its bit depth alone decides the result: 40 and 80
@@ -191,15 +191,15 @@ namespace App.Imaging
 
 		private PixelFormat FindFormat(ColorSpaceKey descriptor)
 		{
-			int num = this.correspondenceMap.Length;
-			while (num-- > 0)
+			int index = this.correspondenceMap.Length;
+			while (index-- > 0)
 			{
 				// Several formats share one descriptor, for example Bgr24 and Rgb24. Since the
 				// scan runs backward, the later entry is returned, so Rgb24 wins over Bgr24 and
 				// Indexed1 wins over BlackWhite.
-				if (descriptor == this.correspondenceMap[num].Descriptor)
+				if (descriptor == this.correspondenceMap[index].Descriptor)
 				{
-					return this.correspondenceMap[num].Format;
+					return this.correspondenceMap[index].Format;
 				}
 			}
 			return PixelFormats.Default;

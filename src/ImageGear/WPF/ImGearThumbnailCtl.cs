@@ -433,7 +433,7 @@ namespace ImageGear.WPF
         #region Non Static fields
 
         ObservableCollection<ImGearThumbnailItem> _imageDataItems;
-        System.Windows.Controls.Primitives.Popup _magnifierForm;
+        System.Windows.Controls.Primitives.Popup _magnifierPopup;
         internal ImGearBitmapSourceConverter bitmapConverter = new ImGearBitmapSourceConverter();
         private ThumbnailDragHandler _thumbnailDragDrop = new ThumbnailDragHandler();
         /// <summary>
@@ -1061,10 +1061,10 @@ namespace ImageGear.WPF
         /// magnifier.
         /// </summary>
         private void HideMagnification(){
-            if (_magnifierForm != null)
+            if (_magnifierPopup != null)
             {
-                _magnifierForm.IsOpen = false;
-                _magnifierForm = null;
+                _magnifierPopup.IsOpen = false;
+                _magnifierPopup = null;
             }
         }
 
@@ -1250,25 +1250,25 @@ namespace ImageGear.WPF
                 }
                 // An existing popup is reused. `HideMagnification` clears the field, so normally a
                 // new one is made each time.
-                if (_magnifierForm == null)
+                if (_magnifierPopup == null)
                 {
-                    _magnifierForm = new Popup();
+                    _magnifierPopup = new Popup();
                 }
 
-                _magnifierForm.Placement = System.Windows.Controls.Primitives.PlacementMode.Absolute;
+                _magnifierPopup.Placement = System.Windows.Controls.Primitives.PlacementMode.Absolute;
                 // The handlers are attached on every opening. With a reused popup they accumulate,
                 // but each only closes the magnifier.
-                _magnifierForm.MouseMove += new MouseEventHandler(magnifierForm_MouseMove);
-                _magnifierForm.MouseDown += new MouseButtonEventHandler(magnifierForm_MouseDown);
-                _magnifierForm.MouseLeave += new MouseEventHandler(magnifierForm_MouseMove);
+                _magnifierPopup.MouseMove += new MouseEventHandler(magnifierPopup_MouseMove);
+                _magnifierPopup.MouseDown += new MouseButtonEventHandler(magnifierPopup_MouseDown);
+                _magnifierPopup.MouseLeave += new MouseEventHandler(magnifierPopup_MouseMove);
                 // The control's own handler is attached once, by the constructor; removing it
                 // before adding keeps it at one.
                 this.MouseMove -= new MouseEventHandler(ImGearThumbnailCtl_MouseMove);
                 this.MouseMove += new MouseEventHandler(ImGearThumbnailCtl_MouseMove);
-                _magnifierForm.CaptureMouse();
+                _magnifierPopup.CaptureMouse();
                 // The magnifier size is the image area times the zoom. With defaults, 92 × 52 at
                 // 2.5 gives 230 × 130 pixels, truncated to int.
-                _magnifierForm.Child = new ImGearThumbnailMagnifierCtl(item.Page, (int)(this.ImageSize.Width * ZoomFactor),
+                _magnifierPopup.Child = new ImGearThumbnailMagnifierCtl(item.Page, (int)(this.ImageSize.Width * ZoomFactor),
                     (int)(this.ImageSize.Height * ZoomFactor));
 
                 var zoomPoint = new Point(0, 0);
@@ -1287,11 +1287,11 @@ namespace ImageGear.WPF
                 Point topRightPoint = new Point(zoomPoint.X + this.ImageSize.Width * ZoomFactor, 
                                                 zoomPoint.Y + this.ImageSize.Height * ZoomFactor);
 
-                _magnifierForm.PlacementRectangle = new System.Windows.Rect(zoomPoint, topRightPoint);
-                _magnifierForm.IsOpen = true;
+                _magnifierPopup.PlacementRectangle = new System.Windows.Rect(zoomPoint, topRightPoint);
+                _magnifierPopup.IsOpen = true;
                 // The mouse is captured again after opening, so the next move or click reaches the
                 // popup handlers and closes it.
-                _magnifierForm.CaptureMouse();
+                _magnifierPopup.CaptureMouse();
                 e.Handled = true;
             }
         }
@@ -1309,11 +1309,11 @@ namespace ImageGear.WPF
             }
             this.HideMagnification();
         }
-        private void magnifierForm_MouseDown(object sender, MouseButtonEventArgs e)
+        private void magnifierPopup_MouseDown(object sender, MouseButtonEventArgs e)
         {
             this.HideMagnification();
         }
-        private void magnifierForm_MouseMove(object sender, MouseEventArgs e)
+        private void magnifierPopup_MouseMove(object sender, MouseEventArgs e)
         {
             this.HideMagnification();
         }
